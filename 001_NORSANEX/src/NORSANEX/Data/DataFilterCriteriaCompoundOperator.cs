@@ -1,0 +1,14 @@
+namespace NORSANEX.Data {
+
+	/// <summary>
+	/// LogicalAND is 0, so it is the default operator.
+	/// </summary>
+	public enum DataFilterCriteriaCompoundOperator {
+
+		LogicalAND,
+
+		LogicalOR
+
+	}
+
+}

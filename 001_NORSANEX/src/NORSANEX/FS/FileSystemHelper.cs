@@ -1,0 +1,6 @@
+namespace NORSANEX.FS {
+	/// <summary>
+	/// Standard event signature: source first, then MonitorEventArgs.
+	/// </summary>
+	public delegate void MonitorFileChangedEventHandler(object source, MonitorEventArgs e);
+}

@@ -1,0 +1,10 @@
+namespace CydaTra.Properties {
+    
+    
+    internal sealed partial class Settings {
+        private void SettingChangingEventHandler(object sender, global::System.Configuration.SettingChangingEventArgs e) {
+        }
+        private void SettingsSavingEventHandler(object sender, global::System.ComponentModel.CancelEventArgs e) {
+        }
+    }
+}
