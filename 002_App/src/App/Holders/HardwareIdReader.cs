@@ -22,7 +22,7 @@ namespace App.Holders
             {
                 case WindowsVersion.Unknown:
                     return StringLookup.GetString(2107);
-                case WindowsVersion.WindowsXP:
+                case WindowsVersion.WindowsXp:
                     return StringLookup.GetString(2122);
                 case WindowsVersion.WindowsVista:
                     return StringLookup.GetString(2131);

@@ -1,0 +1,8 @@
+using System;
+
+namespace App.Holders
+{
+    internal class CancellationEventArgs : EventArgs
+    {
+    }
+}
