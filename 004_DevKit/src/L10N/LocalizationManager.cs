@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -28,12 +29,22 @@ namespace DevKit.L10N
 
         private Dictionary<string, string> Labels { get; set; } = new Dictionary<string, string>();
 
+        private Dictionary<string, Dictionary<string, string>> LabelsByLanguage { get; set; } = new Dictionary<string, Dictionary<string, string>>();
+
         private LocalizationManager()
         {
-			byte[] data = DevKit.Properties.Resources.Localizable;
+            Labels = LoadXMLStrings(DevKit.Properties.Resources.Localizable);
+        }
+
+        /// <summary>
+        /// Reads the key/string pairs of a UTF-8 property list; unreadable data gives an empty table.
+        /// </summary>
+        public static Dictionary<string, string> LoadXMLStrings(byte[] data)
+        {
+            Dictionary<string, string> labels = new Dictionary<string, string>();
 			if (data is null || data.Length == 0)
 			{
-				return;
+				return labels;
 			}
 
             try
@@ -41,7 +52,7 @@ namespace DevKit.L10N
                 string text = System.Text.Encoding.UTF8.GetString(data);
 				if (text is null)
 				{
-					return;
+					return labels;
 				}
 
 				XmlDocument doc = new XmlDocument();
@@ -77,7 +88,7 @@ namespace DevKit.L10N
                             else if (node.Name == "string" && node.FirstChild != null && node.FirstChild.Value != null && node.FirstChild.Value.Length > 0 && previousKey != null)
                             {
                                 // A repeated key keeps the last value read.
-                                Labels[previousKey] = node.FirstChild.Value;
+                                labels[previousKey] = node.FirstChild.Value;
                                 previousKey = null;
                             }
                             else
@@ -89,6 +100,39 @@ namespace DevKit.L10N
                 }
             }
             catch { }
+            return labels;
+        }
+
+        /// <summary>
+        /// Adds a label table for a two-letter language code; a repeated key keeps the last value.
+        /// </summary>
+        public void AddLabels(Dictionary<string, string> labels, string languageCode)
+        {
+            Dictionary<string, string> table;
+            if (!LabelsByLanguage.TryGetValue(languageCode, out table))
+            {
+                table = new Dictionary<string, string>();
+                LabelsByLanguage[languageCode] = table;
+            }
+            foreach (var pair in labels)
+            {
+                table[pair.Key] = pair.Value;
+            }
+        }
+
+        // The table of the current UI language first, then the English one, then the bundled labels.
+        private bool TryGetLabel(string key, out string found)
+        {
+            Dictionary<string, string> table;
+            if (LabelsByLanguage.TryGetValue(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName, out table) && table.TryGetValue(key, out found))
+            {
+                return true;
+            }
+            if (LabelsByLanguage.TryGetValue("en", out table) && table.TryGetValue(key, out found))
+            {
+                return true;
+            }
+            return Labels.TryGetValue(key, out found);
         }
 
         public Func<string, Dictionary<string, string>, string> Provider { get; set; }
@@ -113,7 +157,7 @@ namespace DevKit.L10N
             }
 
             string found;
-            if (Labels.TryGetValue(key, out found))
+            if (TryGetLabel(key, out found))
             {
                 if (variables != null)
                 {

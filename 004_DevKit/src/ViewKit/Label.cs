@@ -1,0 +1,6 @@
+namespace ViewKit
+{
+    public class Label : System.Windows.Controls.TextBlock
+    {
+    }
+}

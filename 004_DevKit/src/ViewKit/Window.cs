@@ -1,0 +1,6 @@
+namespace ViewKit
+{
+    public class Window : System.Windows.Window
+    {
+    }
+}
