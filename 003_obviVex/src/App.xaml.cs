@@ -19,18 +19,18 @@ namespace obviVex
 			
 			// All twelve label sets are registered before the exit check, so the check costs the
 			// same loading work either way.
-			ViewKit.LocalizationManager.Shared.AddLabels(ViewKit.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_ar), "ar");
-			ViewKit.LocalizationManager.Shared.AddLabels(ViewKit.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_de), "de");
-			ViewKit.LocalizationManager.Shared.AddLabels(ViewKit.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_en), "en");
-			ViewKit.LocalizationManager.Shared.AddLabels(ViewKit.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_es), "es");
-			ViewKit.LocalizationManager.Shared.AddLabels(ViewKit.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_fr), "fr");
-			ViewKit.LocalizationManager.Shared.AddLabels(ViewKit.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_it), "it");
-			ViewKit.LocalizationManager.Shared.AddLabels(ViewKit.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_ja), "ja");
-			ViewKit.LocalizationManager.Shared.AddLabels(ViewKit.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_ko), "ko");
-			ViewKit.LocalizationManager.Shared.AddLabels(ViewKit.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_pt), "pt");
-			ViewKit.LocalizationManager.Shared.AddLabels(ViewKit.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_ru), "ru");
-			ViewKit.LocalizationManager.Shared.AddLabels(ViewKit.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_zh), "zh");
-			ViewKit.LocalizationManager.Shared.AddLabels(ViewKit.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_uk), "uk");
+			DevKit.L10N.LocalizationManager.Shared.AddLabels(DevKit.L10N.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_ar), "ar");
+			DevKit.L10N.LocalizationManager.Shared.AddLabels(DevKit.L10N.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_de), "de");
+			DevKit.L10N.LocalizationManager.Shared.AddLabels(DevKit.L10N.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_en), "en");
+			DevKit.L10N.LocalizationManager.Shared.AddLabels(DevKit.L10N.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_es), "es");
+			DevKit.L10N.LocalizationManager.Shared.AddLabels(DevKit.L10N.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_fr), "fr");
+			DevKit.L10N.LocalizationManager.Shared.AddLabels(DevKit.L10N.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_it), "it");
+			DevKit.L10N.LocalizationManager.Shared.AddLabels(DevKit.L10N.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_ja), "ja");
+			DevKit.L10N.LocalizationManager.Shared.AddLabels(DevKit.L10N.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_ko), "ko");
+			DevKit.L10N.LocalizationManager.Shared.AddLabels(DevKit.L10N.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_pt), "pt");
+			DevKit.L10N.LocalizationManager.Shared.AddLabels(DevKit.L10N.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_ru), "ru");
+			DevKit.L10N.LocalizationManager.Shared.AddLabels(DevKit.L10N.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_zh), "zh");
+			DevKit.L10N.LocalizationManager.Shared.AddLabels(DevKit.L10N.LocalizationManager.LoadXMLStrings(obviVex.Properties.Resources.MobileDeviceInstaller_uk), "uk");
 			
             // Environment.Exit ends the process here, so StartupUri never opens MainWindow for a
             // launch without the token.

@@ -24,11 +24,11 @@ namespace obviVex
 		{
 			// These calls queue work on the dispatcher before InitializeComponent; the queued
 			// lambdas run after the named elements exist.
-			SetTitleAndMessage(ViewKit.L10N.Localize("LookingForLatestAppleMobileDeviceComponents"), ViewKit.L10N.Localize("PleaseWait"));
+			SetTitleAndMessage(DevKit.L10N.Localized.String("LookingForLatestAppleMobileDeviceComponents"), DevKit.L10N.Localized.String("PleaseWait"));
 			SetProgressBarIndeterminate(true);
 			Dispatcher.BeginInvoke(new Action(() =>
 			{
-				closeButton.Content = ViewKit.L10N.Localize("CloseButton");
+				closeButton.Content = DevKit.L10N.Localized.String("CloseButton");
 			}));
 
 			InitializeComponent();
@@ -147,7 +147,7 @@ namespace obviVex
                     { "total_bytes", MobileDeviceInstaller.BytesToString(e.TotalBytesToReceive) }
                 };
                 
-				this.message.Text = ViewKit.L10N.Localize("DownloadedNumberOfBytesReceivedOnTotalBytes", dict);
+				this.message.Text = DevKit.L10N.Localized.String("DownloadedNumberOfBytesReceivedOnTotalBytes", dict);
 				// Truncation keeps the bar on whole percents, so 99.9 shows as 99.
 				progressbar.Value = int.Parse(Math.Truncate(percentage).ToString());
 			}));
@@ -157,7 +157,7 @@ namespace obviVex
 		{
 			Dispatcher.BeginInvoke(new Action(() =>
 			{
-				this.message.Text = ViewKit.L10N.Localize("DownloadCompleted");
+				this.message.Text = DevKit.L10N.Localized.String("DownloadCompleted");
 			}));
 		}
 	}

@@ -77,14 +77,14 @@ namespace obviVex
 
                 if (!CheckInternetConnection()) {
 
-                    _mainWindow.SetMessage(L10N.Localize("InternetConnectionIsNotAvailable", null));
+                    _mainWindow.SetMessage(DevKit.L10N.Localized.String("InternetConnectionIsNotAvailable", null));
                     _mainWindow.SetProgressBarIndeterminate(false);
 
                     WriteLog($"Internet connection not available");
                 }
                 else {
 
-                    _mainWindow.SetTitleAndMessage(L10N.Localize("LookingForLatestAppleMobileDeviceComponents", null), L10N.Localize("PleaseWait", null));
+                    _mainWindow.SetTitleAndMessage(DevKit.L10N.Localized.String("LookingForLatestAppleMobileDeviceComponents", null), DevKit.L10N.Localized.String("PleaseWait", null));
                     _mainWindow.SetProgressBarIndeterminate(true);
 
                     WriteLog($"Looking for latest mobile device components");
@@ -96,7 +96,7 @@ namespace obviVex
 
                     if (!_forceInstall && !_forceUpdate && CheckIfMobileDeviceInstalledIsEqualOrAboveTheOneRecommended(mobileDeviceVersionInfo.packageNamePrefix ?? "", mobileDeviceVersionInfo.packageVersion ?? "")) {
 
-                        _mainWindow.SetMessage(L10N.Localize("MobileDeviceVersionInstalledIsAlreadyOK", null));
+                        _mainWindow.SetMessage(DevKit.L10N.Localized.String("MobileDeviceVersionInstalledIsAlreadyOK", null));
                         _mainWindow.SetProgressBarIndeterminate(false);
 
                         WriteLog($"The version of Apple Mobile Device components installed is equal or above the one recommended.");
@@ -143,7 +143,7 @@ namespace obviVex
                             }
                             else if (!_forceInstall && CheckMobileDeviceIntegrity(CydaTraMobileDeviceDriversCurrentPath()) && CheckIfMobileDeviceInstalledIsLatestAvailable(msPackageFullName ?? "")) {
 
-                                _mainWindow.SetMessage(L10N.Localize("LatestMobileDeviceComponentsAlreadyInstalled", null));
+                                _mainWindow.SetMessage(DevKit.L10N.Localized.String("LatestMobileDeviceComponentsAlreadyInstalled", null));
                                 _mainWindow.SetProgressBarIndeterminate(false);
 
                                 WriteLog($"The latest Apple Mobile Device components are already installed.");
@@ -155,14 +155,14 @@ namespace obviVex
                                 var dependenciesReady = true;
 
                                 if (!string.IsNullOrEmpty(msDepPackageUri)) {
-                                    _mainWindow.SetTitleAndMessage(L10N.Localize("DownloadingOtherDependencies", null), L10N.Localize("PleaseWait", null));
+                                    _mainWindow.SetTitleAndMessage(DevKit.L10N.Localized.String("DownloadingOtherDependencies", null), DevKit.L10N.Localized.String("PleaseWait", null));
                                     _mainWindow.SetProgressBarIndeterminate(false);
                                     dependenciesReady = await DownloadPackage(msDepPackageUri, CydaTraMobileDeviceDepPackagePath());
                                 }
 
                                 if (dependenciesReady) {
 
-                                    _mainWindow.SetTitleAndMessage(L10N.Localize("DownloadingMobileDeviceComponents", null), L10N.Localize("PleaseWait", null));
+                                    _mainWindow.SetTitleAndMessage(DevKit.L10N.Localized.String("DownloadingMobileDeviceComponents", null), DevKit.L10N.Localized.String("PleaseWait", null));
                                     _mainWindow.SetProgressBarIndeterminate(false);
 
                                     if (await DownloadPackage(msPackageUri, CydaTraMobileDevicePackagePath()) && ExtractMobileDevicePackages()) {
@@ -171,7 +171,7 @@ namespace obviVex
                                         await DownloadAndInstallBonjourServicePackage();
                                         await DownloadAndInstalliPodServicePackage();
 
-                                        _mainWindow.SetTitleAndMessage(L10N.Localize("MobileDeviceComponentsInstallationFinished", null), L10N.Localize("MobileDeviceComponentsInstallationSucceeded", null));
+                                        _mainWindow.SetTitleAndMessage(DevKit.L10N.Localized.String("MobileDeviceComponentsInstallationFinished", null), DevKit.L10N.Localized.String("MobileDeviceComponentsInstallationSucceeded", null));
                                         _mainWindow.SetProgressBarIndeterminate(false);
 
                                         WriteLog($"Apple components have been successfully installed.");
@@ -286,7 +286,7 @@ namespace obviVex
 
         bool ExtractMobileDevicePackages()
         {
-            _mainWindow.SetTitleAndMessage(L10N.Localize("ExtractingMobileDeviceComponents", null), L10N.Localize("PleaseWait", null));
+            _mainWindow.SetTitleAndMessage(DevKit.L10N.Localized.String("ExtractingMobileDeviceComponents", null), DevKit.L10N.Localized.String("PleaseWait", null));
             _mainWindow.SetProgressBarIndeterminate(true);
 
             WriteLog($"Extracting mobile device packages");
@@ -553,7 +553,7 @@ namespace obviVex
                 SetDefaultAccessControlForPath(CydaTraMobileDeviceTempPath());
             }
 
-            _mainWindow.SetTitleAndMessage(L10N.Localize("DownloadingAppleDrivers", null), L10N.Localize("PleaseWait", null));
+            _mainWindow.SetTitleAndMessage(DevKit.L10N.Localized.String("DownloadingAppleDrivers", null), DevKit.L10N.Localized.String("PleaseWait", null));
             _mainWindow.SetProgressBarIndeterminate(true);
 
             if (!await DownloadPackage(AppleDriversPackageUri, CydaTraAppleDriversPackagePath())) return false;
@@ -563,7 +563,7 @@ namespace obviVex
 
         public bool InstallAppleDrivers()
         {
-            _mainWindow.SetTitleAndMessage(L10N.Localize("InstallingAppleDrivers", null), L10N.Localize("PleaseWait", null));
+            _mainWindow.SetTitleAndMessage(DevKit.L10N.Localized.String("InstallingAppleDrivers", null), DevKit.L10N.Localized.String("PleaseWait", null));
             _mainWindow.SetProgressBarIndeterminate(true);
 
             WriteLog($"Installing Apple Drivers");
@@ -643,7 +643,7 @@ namespace obviVex
                 SetDefaultAccessControlForPath(CydaTraMobileDeviceTempPath());
             }
 
-            _mainWindow.SetTitleAndMessage(L10N.Localize("DownloadingAppleBonjourService", null), L10N.Localize("PleaseWait", null));
+            _mainWindow.SetTitleAndMessage(DevKit.L10N.Localized.String("DownloadingAppleBonjourService", null), DevKit.L10N.Localized.String("PleaseWait", null));
             _mainWindow.SetProgressBarIndeterminate(true);
 
             WriteLog($"Downloading Bonjour Service");
@@ -655,7 +655,7 @@ namespace obviVex
 
         public bool InstallBonjourPackage()
         {
-            _mainWindow.SetTitleAndMessage(L10N.Localize("InstallingAppleBonjourService", null), L10N.Localize("PleaseWait", null));
+            _mainWindow.SetTitleAndMessage(DevKit.L10N.Localized.String("InstallingAppleBonjourService", null), DevKit.L10N.Localized.String("PleaseWait", null));
             _mainWindow.SetProgressBarIndeterminate(true);
 
             WriteLog($"Installing Bonjour Service");
@@ -704,7 +704,7 @@ namespace obviVex
 
         public async Task<bool> DownloadAndInstalliPodServicePackage()
         {
-            _mainWindow.SetTitleAndMessage(L10N.Localize("LookingForLatestAppleiPodService", null), L10N.Localize("PleaseWait", null));
+            _mainWindow.SetTitleAndMessage(DevKit.L10N.Localized.String("LookingForLatestAppleiPodService", null), DevKit.L10N.Localized.String("PleaseWait", null));
             _mainWindow.SetProgressBarIndeterminate(true);
 
             WriteLog($"Downloading îPod Service");
@@ -715,7 +715,7 @@ namespace obviVex
 
                 if (CheckIfIPodServiceIsInstalled()) return true;
                 if (IsLowerThanWindows10()) {
-                    _mainWindow.SetMessage(L10N.Localize("AppleiPodServiceComponentsCannotBeInstalledOnOldWindowsVersions", null));
+                    _mainWindow.SetMessage(DevKit.L10N.Localized.String("AppleiPodServiceComponentsCannotBeInstalledOnOldWindowsVersions", null));
                     WriteLog($"Apple iPod services cannot be installed on old Windows versions.");
                     return false;
                 }
@@ -802,7 +802,7 @@ namespace obviVex
                 SetDefaultAccessControlForPath(CydaTraMobileDeviceTempPath());
             }
 
-            _mainWindow.SetTitleAndMessage(L10N.Localize("DownloadingAppleiPodService", null), L10N.Localize("PleaseWait", null));
+            _mainWindow.SetTitleAndMessage(DevKit.L10N.Localized.String("DownloadingAppleiPodService", null), DevKit.L10N.Localized.String("PleaseWait", null));
             _mainWindow.SetProgressBarIndeterminate(false);
 
             if (!await DownloadPackage(uri, CydaTraiPodServicePackagePath())) return false;
@@ -812,7 +812,7 @@ namespace obviVex
 
         public bool InstalliPodPackage()
         {
-            _mainWindow.SetTitleAndMessage(L10N.Localize("InstallingAppleiPodService", null), L10N.Localize("PleaseWait", null));
+            _mainWindow.SetTitleAndMessage(DevKit.L10N.Localized.String("InstallingAppleiPodService", null), DevKit.L10N.Localized.String("PleaseWait", null));
             _mainWindow.SetProgressBarIndeterminate(true);
 
             WriteLog($"Installing iPod Service");
