@@ -49,8 +49,10 @@ namespace StoreLib.Services
             _productPath = null;
 
             var catalogDir = Environment.GetEnvironmentVariable(CatalogDirVariable);
-            if (string.IsNullOrEmpty(catalogDir) || !Directory.Exists(catalogDir))
+            if (string.IsNullOrEmpty(catalogDir))
                 Error = new Exception($"no catalog folder: set {CatalogDirVariable} to a folder holding <productId>/<package files>");
+            else if (!Directory.Exists(catalogDir))
+                Error = new Exception($"the catalog folder {catalogDir} named by {CatalogDirVariable} does not exist");
             else if (string.IsNullOrEmpty(id) || !Directory.Exists(Path.Combine(catalogDir, id)))
                 Error = new Exception($"product {id} is not in the catalog folder {catalogDir}");
             else {
