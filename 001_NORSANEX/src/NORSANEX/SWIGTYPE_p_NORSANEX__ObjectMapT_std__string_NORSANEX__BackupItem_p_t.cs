@@ -1,0 +1,22 @@
+namespace NORSANEX {
+
+using System;
+using System.Runtime.InteropServices;
+
+public class SWIGTYPE_p_NORSANEX__ObjectMapT_std__string_NORSANEX__BackupItem_p_t {
+  private HandleRef swigCPtr;
+
+  internal SWIGTYPE_p_NORSANEX__ObjectMapT_std__string_NORSANEX__BackupItem_p_t(IntPtr cPtr, bool futureUse) {
+    swigCPtr = new HandleRef(this, cPtr);
+  }
+
+  protected SWIGTYPE_p_NORSANEX__ObjectMapT_std__string_NORSANEX__BackupItem_p_t() {
+    swigCPtr = new HandleRef(null, IntPtr.Zero);
+  }
+
+  internal static HandleRef getCPtr(SWIGTYPE_p_NORSANEX__ObjectMapT_std__string_NORSANEX__BackupItem_p_t obj) {
+    return (obj == null) ? new HandleRef(null, IntPtr.Zero) : obj.swigCPtr;
+  }
+}
+
+}
