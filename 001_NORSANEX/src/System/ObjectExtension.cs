@@ -50,7 +50,7 @@ namespace System
         public static int CompareTo(this object source, object obj)
         {
             if (obj == null)
-            { NORSANEX.Debugging.Obbevik.Warning("object is null..."); return -1; }
+            { NORSANEX.Debugging.Stef.Warning("object is null..."); return -1; }
             if (source.Equals(obj))
                 return 0;
             return source.GetHashCode().CompareTo(obj.GetHashCode());

@@ -28,7 +28,7 @@ namespace System
             // Below 5, the ellipsis would leave at most one character of the source.
             if (maxLength < 5)
             {
-                NORSANEX.Debugging.Obbevik.Warning("It makes no sens to have a maxLengh lower than 5.\nmaxLengh: " + maxLength + "\nmaxLengh has been set to 5.");
+                NORSANEX.Debugging.Stef.Warning("It makes no sens to have a maxLengh lower than 5.\nmaxLengh: " + maxLength + "\nmaxLengh has been set to 5.");
                 maxLength = 5;
             }
             maxLength -= 3;

@@ -9,4 +9,10 @@ namespace NORSANEX.IPC {
 	/// </summary>
 	public delegate IPCStreamStatus IPCStreamProgressDelegate(IPCStream dataStream, IPCStreamChunk dataChunk);
 
+	/// <summary>
+	/// A stream of IPCStreamChunk. The pipe transport sends no streams, so it carries nothing yet.
+	/// </summary>
+	public class IPCStream {
+	}
+
 }

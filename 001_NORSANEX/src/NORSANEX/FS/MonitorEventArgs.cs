@@ -1,0 +1,8 @@
+using System;
+
+namespace NORSANEX.FS {
+
+	public class MonitorEventArgs : EventArgs {
+	}
+
+}
