@@ -23,14 +23,14 @@ namespace System
         /// </summary>
         public static string TruncatedString(this string source, StringTruncatingStyle style, int maxLength)
         {
-            if (source.Length <= maxLength)
-                return string.Copy(source);
             // Below 5, the ellipsis would leave at most one character of the source.
             if (maxLength < 5)
             {
                 NORSANEX.Debugging.Stef.Warning("It makes no sens to have a maxLengh lower than 5.\nmaxLengh: " + maxLength + "\nmaxLengh has been set to 5.");
                 maxLength = 5;
             }
+            if (source.Length <= maxLength)
+                return string.Copy(source);
             maxLength -= 3;
 
             if (style == StringTruncatingStyle.Left)

@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Threading;
+using NORSANEX.IPC;
+using Xunit;
+
+namespace Tests.Norsanex.Managed
+{
+    public class IPCTests
+    {
+        class Server : IPCServer
+        {
+            public IPCRequest LastRequest;
+            public List<IPCError> Errors = new List<IPCError>();
+            public Server(string name) : base(name) { }
+            public override void OnIPCServerError(IPCError error) { lock (Errors) Errors.Add(error); }
+            public override IPCResponse OnIPCRequest(IPCRequest request)
+            {
+                LastRequest = request;
+                if (request.Query == "Throw")
+                    throw new InvalidOperationException("boom");
+                return request.Query == "Ack" ? IPCResponse.AckResponse()
+                    : IPCResponse.ErrorResponse(IPCErrorCode.IPCRequestErrorBadFormat, "Unknown request: " + request);
+            }
+            public override IPCStreamProgressDelegate OnIPCStreamUploadStart(IPCRequest request, IPCResponse response) { return null; }
+            public override IPCStreamProgressDelegate OnIPCStreamDownloadStart(IPCRequest request, IPCResponse response) { return null; }
+        }
+
+        class Client : IPCClient
+        {
+            public IPCError LastError;
+            public IPCResponse LastResponse;
+            public Client(string name) : base(IPCClientConnection.CreateClientConnection(name)) { }
+            public override void OnIPCClientError(IPCRequest request, IPCError error) { LastError = error; }
+            public override void OnIPCResponse(IPCRequest request, IPCResponse response) { LastResponse = response; }
+            public override IPCStreamProgressDelegate OnIPCStreamUploadStart(IPCRequest request, IPCResponse response) { return null; }
+            public override IPCStreamProgressDelegate OnIPCStreamDownloadStart(IPCRequest request, IPCResponse response) { return null; }
+        }
+
+        static string UniqueName() { return "nxmanaged-test-" + Guid.NewGuid().ToString("N"); }
+
+        static List<IPCRequestStateStatus> SendAsync(Client client, IPCRequest request, out IPCRequestState last)
+        {
+            var states = new List<IPCRequestStateStatus>();
+            IPCRequestState final = null;
+            var done = new ManualResetEventSlim();
+            client.AsyncRequest(request, state =>
+            {
+                states.Add(state.State);
+                if (state.State != IPCRequestStateStatus.Connecting && state.State != IPCRequestStateStatus.RequestSent)
+                {
+                    final = state;
+                    done.Set();
+                }
+            });
+            Assert.True(done.Wait(10000));
+            last = final;
+            return states;
+        }
+
+        [Theory]
+        [InlineData("Ack", IPCRequestStateStatus.RequestAccepted, IPCResponseStatus.ACK, IPCErrorCode.IPCErrorSuccess)]
+        [InlineData("Other", IPCRequestStateStatus.ErrorResponse, IPCResponseStatus.ERR, IPCErrorCode.IPCRequestErrorBadFormat)]
+        [InlineData("Throw", IPCRequestStateStatus.ErrorResponse, IPCResponseStatus.ERR, IPCErrorCode.IPCGeneralErrorException)]
+        public void AsyncRequestReportsTheServersAnswer(string query, IPCRequestStateStatus finalState, IPCResponseStatus status, IPCErrorCode code)
+        {
+            string name = UniqueName();
+            var server = new Server(name);
+            server.Start();
+            try
+            {
+                var client = new Client(name);
+                IPCError error;
+                IPCRequestState last;
+                var states = SendAsync(client, IPCRequest.CreateGetRequest(query, out error), out last);
+
+                Assert.Equal(new List<IPCRequestStateStatus> { IPCRequestStateStatus.Connecting, IPCRequestStateStatus.RequestSent, finalState }, states);
+                Assert.Equal(status, last.Response.Status);
+                Assert.Equal(code, last.Response.Error == null ? IPCErrorCode.IPCErrorSuccess : last.Response.Error.Code);
+                Assert.Same(last.Response, client.LastResponse);
+                Assert.Equal(IPCRequestType.Get, server.LastRequest.Type);
+                Assert.Equal(query == "Throw" ? 1 : 0, server.Errors.Count);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void RequestDataCrossesIntact()
+        {
+            string name = UniqueName();
+            var server = new Server(name);
+            server.Start();
+            try
+            {
+                var client = new Client(name);
+                IPCError error;
+                var data = new StringDictionary { { "DriveLetter", "E" }, { "IconPath", null }, { "Label", "Démo \u2713" } };
+                IPCResponse response = client.Request(IPCRequest.CreatePostRequest("Mounting", data, out error));
+
+                Assert.Equal(IPCResponseStatus.ERR, response.Status);
+                var received = Assert.IsType<StringDictionary>(server.LastRequest.Data);
+                Assert.Equal(3, received.Count);
+                Assert.Equal("E", received["DriveLetter"]);
+                Assert.True(received.ContainsKey("IconPath"));
+                Assert.Null(received["IconPath"]);
+                Assert.Equal("Démo \u2713", received["Label"]);
+
+                client.Request(IPCRequest.CreatePostRequest("OperationsWithModifiedState", "<Root/>", out error));
+                Assert.Equal("<Root/>", server.LastRequest.Data);
+                Assert.Equal(IPCRequestType.Post, server.LastRequest.Type);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void ClientWithoutServerGetsConnectionFailed()
+        {
+            var client = new Client(UniqueName());
+            IPCError error;
+            IPCRequestState last;
+            var states = SendAsync(client, IPCRequest.CreatePostRequest("OperationStop", "uuid", out error), out last);
+
+            Assert.Equal(new List<IPCRequestStateStatus> { IPCRequestStateStatus.Connecting, IPCRequestStateStatus.ConnectionFailed }, states);
+            Assert.Equal(IPCErrorCode.IPCClientConnectionErrorServerUnreachable, last.Error.Code);
+            Assert.Same(last.Error, client.LastError);
+            Assert.Null(client.LastResponse);
+        }
+
+        [Fact]
+        public void PostRequestRefusesDataThePipeCannotCarry()
+        {
+            IPCError error;
+            Assert.Null(IPCRequest.CreatePostRequest("Mounting", new Dictionary<string, string>(), out error));
+            Assert.Equal(IPCErrorCode.IPCPacketErrorDataNotSerializable, error.Code);
+        }
+    }
+}
