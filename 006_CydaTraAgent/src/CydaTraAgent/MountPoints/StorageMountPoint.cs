@@ -4,8 +4,8 @@ using NORSANEX;
 using NORSANEX.Debugging;
 using NORSANEX.Helpers;
 using Externals.Datasets.BaseClasses;
+using Externals.Datasets.Storage;
 using Externals.UICustom.DialogBox;
-using CydaTraAgent.Base;
 using CydaTraAgent.Shortcuts;
 using System.Threading;
 using System.Runtime.InteropServices;
@@ -195,7 +195,7 @@ namespace CydaTraAgent.MountPoints
 				{
 					try
 					{
-						TempFolder = ToolKitConfig.Instance.AgentTempFolder + "\\" + VolumeLabel.ToValidFileName("_") + "_on_" + _DriveLetter;
+						TempFolder = Config.Instance.tempFolder() + "\\" + VolumeLabel.ToValidFileName("_") + "_on_" + _DriveLetter;
 						
 						Directory.CreateDirectory(TempFolder);
 					}
@@ -304,7 +304,7 @@ namespace CydaTraAgent.MountPoints
 				
 				// The dialog is shown while _Lock is held, so other locked members wait until the
 				// call returns.
-				DialogBoxWindow.ShowDialogBoxError(L10N.Localize("DatasetManagerDelegateUpdateFailed"), error.message(), null);
+				DialogBoxWindow.ShowDialogBoxError(DevKit.L10N.Localized.String("DatasetManagerDelegateUpdateFailed"), error.message(), null);
 			}
 		}
 		

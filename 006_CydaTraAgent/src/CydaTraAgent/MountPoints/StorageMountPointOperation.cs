@@ -5,12 +5,13 @@ using System.Linq;
 using Dokan;
 using NORSANEX;
 using System.Threading;
-using CydaTraAgent.Externals.Datasets.Storage;
+using Externals.Datasets.Storage;
 using CydaTraAgent.Shortcuts;
 using NORSANEX.IPC;
-using CydaTraAgent.Externals.Datasets.Media;
 using System.Windows;
 using System.Windows.Interop;
+using DateTime = System.DateTime;
+using StorageManager = Externals.Datasets.Storage.StorageManager;
 
 namespace CydaTraAgent.MountPoints
 {
