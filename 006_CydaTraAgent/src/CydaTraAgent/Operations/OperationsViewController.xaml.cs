@@ -8,7 +8,6 @@ using NORSANEX.IPC;
 using Externals.Datasets.BaseClasses;
 using Externals.Datasets.Storage;
 using Externals.Operations;
-using CydaTraAgent.Areas;
 namespace CydaTraAgent.Operations {
     /// <summary>
     /// Interaction logic for OperationsViewController.xaml

@@ -56,7 +56,7 @@ namespace CydaTraAgent.Services
                 case IPCRequestType.Post:
                     return _OnPostRequest(request);
                 default:
-                    return IPCResponse.ErrorResponse(IPCErrorCode.RequestFormattedIncorrectly, 
+                    return IPCResponse.ErrorResponse(IPCErrorCode.IPCRequestErrorBadFormat, 
                         "Unknown request type: " + request.Type);
             }
         }
@@ -64,10 +64,10 @@ namespace CydaTraAgent.Services
         public override IPCStreamProgressDelegate OnIPCStreamUploadStart(IPCRequest request, IPCResponse response)
         {
             // Upload and download streams are not used by this server; every chunk is reported
-            // complete at once.
+            // answered Continue.
             return delegate(IPCStream dataStream, IPCStreamChunk dataChunk)
             {
-                return IPCStreamStatus.Completed;
+                return IPCStreamStatus.Continue;
             };
         }
 
@@ -75,7 +75,7 @@ namespace CydaTraAgent.Services
         {
             return delegate(IPCStream dataStream, IPCStreamChunk dataChunk)
             {
-                return IPCStreamStatus.Completed;
+                return IPCStreamStatus.Continue;
             };
         }
 
@@ -85,12 +85,12 @@ namespace CydaTraAgent.Services
 		
         IPCResponse _OnHeaderRequest(IPCRequest request)
         {
-            return IPCResponse.ErrorResponse(IPCErrorCode.RequestFormattedIncorrectly, "Unknown request: " + request);
+            return IPCResponse.ErrorResponse(IPCErrorCode.IPCRequestErrorBadFormat, "Unknown request: " + request);
         }
 		
         /// <summary>
         /// Queries are compared exactly, case-sensitive; anything else gets a
-        /// RequestFormattedIncorrectly error.
+        /// IPCRequestErrorBadFormat error.
         /// </summary>
         IPCResponse _OnGetRequest(IPCRequest request)
         {
@@ -109,7 +109,7 @@ namespace CydaTraAgent.Services
                 return _HandleShutdownRequest(request);
             }
 			
-            return IPCResponse.ErrorResponse(IPCErrorCode.RequestFormattedIncorrectly, "Unknown request: " + request);
+            return IPCResponse.ErrorResponse(IPCErrorCode.IPCRequestErrorBadFormat, "Unknown request: " + request);
         }
 		
         IPCResponse _OnPostRequest(IPCRequest request)
@@ -119,7 +119,7 @@ namespace CydaTraAgent.Services
                 return _HandleOperationsWithModifiedStateRequest(request);
             }
 			
-            return IPCResponse.ErrorResponse(IPCErrorCode.RequestFormattedIncorrectly, "Unknown request: " + request);
+            return IPCResponse.ErrorResponse(IPCErrorCode.IPCRequestErrorBadFormat, "Unknown request: " + request);
         }
 
         #endregion

@@ -24,7 +24,7 @@ namespace CydaTraAgent.Services
         /// </summary>
         public override void OnIPCResponse(IPCRequest request, IPCResponse response)
         {
-            if (response.Status == IPCResponseStatus.Error)
+            if (response.Status == IPCResponseStatus.ERR)
             {
                 Logger.Log(response + "\n" + response.Header + "\nError: " + response.Error);
             }
@@ -32,7 +32,7 @@ namespace CydaTraAgent.Services
             {
                 Logger.Log(response + "\n"
 					+ response.Header
-					+ (response.ContentType == IPCPacketContentType.Text ? "\nData\n>" + response.Data + "<" : "")
+					+ (response.ContentType == IPCPacketContentType.Data ? "\nData\n>" + response.Data + "<" : "")
 				);
             }
         }
@@ -43,10 +43,10 @@ namespace CydaTraAgent.Services
 
         public override IPCStreamProgressDelegate OnIPCStreamUploadStart(IPCRequest request, IPCResponse response)
         {
-            // Streams are not used by these clients; every chunk is reported complete at once.
+            // Streams are not used by these clients; every chunk is answered Continue.
             return delegate(IPCStream dataStream, IPCStreamChunk dataChunk)
             {
-                return IPCStreamStatus.Completed;
+                return IPCStreamStatus.Continue;
             };
         }
 
@@ -54,7 +54,7 @@ namespace CydaTraAgent.Services
         {
             return delegate(IPCStream dataStream, IPCStreamChunk dataChunk)
             {
-                return IPCStreamStatus.Completed;
+                return IPCStreamStatus.Continue;
             };
         }
 
@@ -120,7 +120,7 @@ namespace CydaTraAgent.Services
 
 		public override void OnIPCResponse(IPCRequest request, IPCResponse response)
 		{
-			if (response.Status == IPCResponseStatus.Error)
+			if (response.Status == IPCResponseStatus.ERR)
 			{
 				Logger.Log(response + "\n" + response.Header + "\nError: " + response.Error);
 			}
@@ -128,7 +128,7 @@ namespace CydaTraAgent.Services
 			{
 				Logger.Log(response + "\n"
 					+ response.Header
-					+ (response.ContentType == IPCPacketContentType.Text ? "\nData\n>" + response.Data + "<" : "")
+					+ (response.ContentType == IPCPacketContentType.Data ? "\nData\n>" + response.Data + "<" : "")
 				);
 			}
 		}
@@ -141,7 +141,7 @@ namespace CydaTraAgent.Services
 		{
 			return delegate(IPCStream dataStream, IPCStreamChunk dataChunk)
 			{
-				return IPCStreamStatus.Completed;
+				return IPCStreamStatus.Continue;
 			};
 		}
 		
@@ -149,7 +149,7 @@ namespace CydaTraAgent.Services
 		{
 			return delegate(IPCStream dataStream, IPCStreamChunk dataChunk)
 			{
-				return IPCStreamStatus.Completed;
+				return IPCStreamStatus.Continue;
 			};
 		}
 		

@@ -3,9 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using NORSANEX;
 using NORSANEX.Debugging;
-using NORSANEX.UI;
 using CydaTraAgent;
-using CydaTraAgent.Areas;
 namespace Externals.UICustom.DialogBox {
     /// <summary>
     /// Number values are explicit, so keep them stable if they are stored or sent elsewhere.
