@@ -87,6 +87,11 @@ internal partial class NORSANEXToolKitPINVOKE {
     }
   }
 
+  // The last segment of a name or path; '\' separates segments as on Windows.
+  private static string _LastSegment(string path) {
+    return path.Split('/', '\\').Last(s => s.Length > 0);
+  }
+
   private static void _CopyItem(string source, string destination) {
     if (File.Exists(source)) {
       File.Copy(source, destination);
@@ -282,12 +287,10 @@ internal partial class NORSANEXToolKitPINVOKE {
     });
   }
 
-  // The source's name is its last path segment; '\' separates segments as on Windows.
   public static int StorageManager_copyItem(HandleRef jarg1, HandleRef jarg2, HandleRef jarg3) {
     return _Run(() => {
       string source = _LocalPath(jarg2);
-      string name = source.Split('/', '\\').Last(s => s.Length > 0);
-      string destination = Path.Combine(_LocalPath(jarg3), name);
+      string destination = Path.Combine(_LocalPath(jarg3), _LastSegment(source));
       if (File.Exists(destination) || Directory.Exists(destination))
         throw new IOException(destination + " exists");
       _CopyItem(source, destination);
@@ -298,7 +301,7 @@ internal partial class NORSANEXToolKitPINVOKE {
     return _Run(() => {
       string source = _LocalPath(jarg2);
       string folder = jarg3.Handle == IntPtr.Zero ? Path.GetDirectoryName(source) : _LocalPath(jarg3);
-      string destination = Path.Combine(folder, jarg4 ?? Path.GetFileName(source));
+      string destination = Path.Combine(folder, _LastSegment(jarg4 ?? source));
       if (Directory.Exists(source))
         Directory.Move(source, destination);
       else
