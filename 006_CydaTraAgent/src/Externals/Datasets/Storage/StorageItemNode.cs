@@ -6,7 +6,7 @@ namespace Externals.Datasets.Storage {
     /// fetch of the item replaces them with new nodes, and RemoveChild only detaches until then.
     /// </summary>
     public class StorageItemNode {
-        public static string FolderImageNamed = "Folder";
+        public const string FolderImageNamed = "Folder";
 
         List<StorageItemNode> _Children = new List<StorageItemNode>();
         List<StorageItem> _ChildrenSource = null;
