@@ -8,7 +8,9 @@ namespace Tests.Cli
     /// <summary>
     /// cydatra runs in its own AppDomain, so it is the entry assembly there and its Config and
     /// Console.Out stay apart; its AppData goes to a temp folder through XDG_CONFIG_HOME (Mono).
+    /// It sets TMP and TEMP for the whole process, so these tests run apart from the others.
     /// </summary>
+    [Collection("cydatra")]
     public class CliTests
     {
         static AppDomain Run(params string[] args)
@@ -75,4 +77,7 @@ namespace Tests.Cli
             AppDomain.Unload(cli);
         }
     }
+
+    [CollectionDefinition("cydatra", DisableParallelization = true)]
+    public class CydatraCollection { }
 }
