@@ -97,6 +97,8 @@ internal partial class NORSANEXToolKitPINVOKE {
       File.Copy(source, destination);
       return;
     }
+    if (!Directory.Exists(source))
+      throw new FileNotFoundException(source);
     Directory.CreateDirectory(destination);
     foreach (string entry in Directory.GetFileSystemEntries(source))
       _CopyItem(entry, Path.Combine(destination, Path.GetFileName(entry)));
