@@ -15,7 +15,7 @@ using NORSANEX.Notifications;
 
 internal partial class NORSANEXToolKitPINVOKE {
 
-  private class StandInDevice { public string Udid; }
+  private class StandInDevice : NativeiOSDevice { public string Udid; }
   private class StandInDeviceManager { }
   private class StandInShortcut { public string Url; }
   private class StandInStorageManager { }
@@ -42,7 +42,7 @@ internal partial class NORSANEXToolKitPINVOKE {
     lock (_Devices) {
       IntPtr handle;
       if (!_Devices.TryGetValue(udid, out handle))
-        _Devices[udid] = handle = NewHandle(new StandInDevice { Udid = udid });
+        _Devices[udid] = handle = NewHandle(new StandInDevice { Udid = udid, StorageManager = NewHandle(new StandInStorageManager()) });
       return handle;
     }
   }
