@@ -48,7 +48,7 @@ namespace NorsanexExample
                 foreach (var query in new[] { "TempFolder", "Devices" })
                 {
                     IPCError error;
-                    IPCResponse response = client.Request(IPCRequest.CreateGetRequest(query, out error));
+                    IPCResponse response = client.Request(IPCRequest.CreatePostRequest(query, null, out error));
                     Console.WriteLine("client: " + query + " -> " + (response == null ? "no response" : response.Status + (response.Error == null ? "" : " " + response.Error)));
                 }
             }

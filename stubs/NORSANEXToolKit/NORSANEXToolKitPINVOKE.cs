@@ -155,6 +155,10 @@ namespace NORSANEX {
     static ulong VIndex(HandleRef v, HandleRef o) { int i = V(v).IndexOf(o.Handle); return i < 0 ? NotFound : (ulong)i; }
     static IntPtr VIndexes(HandleRef v, HandleRef o) => NewHandle(V(v).Select((p, i) => new { p, i }).Where(x => x.p == o.Handle).Select(x => (ulong)x.i).ToList());
     static IntPtr VAt(HandleRef v, ulong pos) => pos < (ulong)V(v).Count ? V(v)[(int)pos] : IntPtr.Zero;
+    static IntPtr VLast(HandleRef v) => VAt(v, (ulong)V(v).Count - 1);
+    static void VRemove(HandleRef v, ulong i) { if (i < (ulong)V(v).Count) V(v).RemoveAt((int)i); }
+    static void VInsert(HandleRef v, HandleRef o, ulong i) { if (i <= (ulong)V(v).Count) V(v).Insert((int)i, o.Handle); }
+    static void VReplace(HandleRef v, HandleRef o, ulong i) { if (i < (ulong)V(v).Count) V(v)[(int)i] = o.Handle; }
 
     internal static IntPtr new_iOSApp_ObjectVector__SWIG_0() => NewHandle(new List<IntPtr>());
     internal static IntPtr new_iOSApp_ObjectVector__SWIG_1(HandleRef v) => VCopy(v);
@@ -165,11 +169,11 @@ namespace NORSANEX {
     internal static IntPtr iOSApp_ObjectVector_indexesOfObject(HandleRef v, HandleRef o) => VIndexes(v, o);
     internal static IntPtr iOSApp_ObjectVector_objectAtIndex(HandleRef v, ulong pos) => VAt(v, pos);
     internal static IntPtr iOSApp_ObjectVector_firstObject(HandleRef v) => VAt(v, 0);
-    internal static IntPtr iOSApp_ObjectVector_lastObject(HandleRef v) => VAt(v, (ulong)V(v).Count - 1);
+    internal static IntPtr iOSApp_ObjectVector_lastObject(HandleRef v) => VLast(v);
     internal static void iOSApp_ObjectVector_addObject(HandleRef v, HandleRef o) => V(v).Add(o.Handle);
-    internal static void iOSApp_ObjectVector_removeObjectAtIndex(HandleRef v, ulong i) { if (i < (ulong)V(v).Count) V(v).RemoveAt((int)i); }
-    internal static void iOSApp_ObjectVector_insertObjectAtIndex(HandleRef v, HandleRef o, ulong i) { if (i <= (ulong)V(v).Count) V(v).Insert((int)i, o.Handle); }
-    internal static void iOSApp_ObjectVector_replaceObjectAtIndex(HandleRef v, HandleRef o, ulong i) { if (i < (ulong)V(v).Count) V(v)[(int)i] = o.Handle; }
+    internal static void iOSApp_ObjectVector_removeObjectAtIndex(HandleRef v, ulong i) => VRemove(v, i);
+    internal static void iOSApp_ObjectVector_insertObjectAtIndex(HandleRef v, HandleRef o, ulong i) => VInsert(v, o, i);
+    internal static void iOSApp_ObjectVector_replaceObjectAtIndex(HandleRef v, HandleRef o, ulong i) => VReplace(v, o, i);
     internal static void iOSApp_ObjectVector_removeAllObjects(HandleRef v) => V(v).Clear();
     internal static ulong iOSApp_ObjectVector_NotFound_get() => NotFound;
 
@@ -182,11 +186,11 @@ namespace NORSANEX {
     internal static IntPtr iOSBackupDevice_ObjectVector_indexesOfObject(HandleRef v, HandleRef o) => VIndexes(v, o);
     internal static IntPtr iOSBackupDevice_ObjectVector_objectAtIndex(HandleRef v, ulong pos) => VAt(v, pos);
     internal static IntPtr iOSBackupDevice_ObjectVector_firstObject(HandleRef v) => VAt(v, 0);
-    internal static IntPtr iOSBackupDevice_ObjectVector_lastObject(HandleRef v) => VAt(v, (ulong)V(v).Count - 1);
+    internal static IntPtr iOSBackupDevice_ObjectVector_lastObject(HandleRef v) => VLast(v);
     internal static void iOSBackupDevice_ObjectVector_addObject(HandleRef v, HandleRef o) => V(v).Add(o.Handle);
-    internal static void iOSBackupDevice_ObjectVector_removeObjectAtIndex(HandleRef v, ulong i) { if (i < (ulong)V(v).Count) V(v).RemoveAt((int)i); }
-    internal static void iOSBackupDevice_ObjectVector_insertObjectAtIndex(HandleRef v, HandleRef o, ulong i) { if (i <= (ulong)V(v).Count) V(v).Insert((int)i, o.Handle); }
-    internal static void iOSBackupDevice_ObjectVector_replaceObjectAtIndex(HandleRef v, HandleRef o, ulong i) { if (i < (ulong)V(v).Count) V(v)[(int)i] = o.Handle; }
+    internal static void iOSBackupDevice_ObjectVector_removeObjectAtIndex(HandleRef v, ulong i) => VRemove(v, i);
+    internal static void iOSBackupDevice_ObjectVector_insertObjectAtIndex(HandleRef v, HandleRef o, ulong i) => VInsert(v, o, i);
+    internal static void iOSBackupDevice_ObjectVector_replaceObjectAtIndex(HandleRef v, HandleRef o, ulong i) => VReplace(v, o, i);
     internal static void iOSBackupDevice_ObjectVector_removeAllObjects(HandleRef v) => V(v).Clear();
     internal static ulong iOSBackupDevice_ObjectVector_NotFound_get() => NotFound;
 
@@ -199,11 +203,11 @@ namespace NORSANEX {
     internal static IntPtr iOSDevice_ObjectVector_indexesOfObject(HandleRef v, HandleRef o) => VIndexes(v, o);
     internal static IntPtr iOSDevice_ObjectVector_objectAtIndex(HandleRef v, ulong pos) => VAt(v, pos);
     internal static IntPtr iOSDevice_ObjectVector_firstObject(HandleRef v) => VAt(v, 0);
-    internal static IntPtr iOSDevice_ObjectVector_lastObject(HandleRef v) => VAt(v, (ulong)V(v).Count - 1);
+    internal static IntPtr iOSDevice_ObjectVector_lastObject(HandleRef v) => VLast(v);
     internal static void iOSDevice_ObjectVector_addObject(HandleRef v, HandleRef o) => V(v).Add(o.Handle);
-    internal static void iOSDevice_ObjectVector_removeObjectAtIndex(HandleRef v, ulong i) { if (i < (ulong)V(v).Count) V(v).RemoveAt((int)i); }
-    internal static void iOSDevice_ObjectVector_insertObjectAtIndex(HandleRef v, HandleRef o, ulong i) { if (i <= (ulong)V(v).Count) V(v).Insert((int)i, o.Handle); }
-    internal static void iOSDevice_ObjectVector_replaceObjectAtIndex(HandleRef v, HandleRef o, ulong i) { if (i < (ulong)V(v).Count) V(v)[(int)i] = o.Handle; }
+    internal static void iOSDevice_ObjectVector_removeObjectAtIndex(HandleRef v, ulong i) => VRemove(v, i);
+    internal static void iOSDevice_ObjectVector_insertObjectAtIndex(HandleRef v, HandleRef o, ulong i) => VInsert(v, o, i);
+    internal static void iOSDevice_ObjectVector_replaceObjectAtIndex(HandleRef v, HandleRef o, ulong i) => VReplace(v, o, i);
     internal static void iOSDevice_ObjectVector_removeAllObjects(HandleRef v) => V(v).Clear();
     internal static ulong iOSDevice_ObjectVector_NotFound_get() => NotFound;
 
@@ -216,11 +220,11 @@ namespace NORSANEX {
     internal static IntPtr VoiceMemo_ObjectVector_indexesOfObject(HandleRef v, HandleRef o) => VIndexes(v, o);
     internal static IntPtr VoiceMemo_ObjectVector_objectAtIndex(HandleRef v, ulong pos) => VAt(v, pos);
     internal static IntPtr VoiceMemo_ObjectVector_firstObject(HandleRef v) => VAt(v, 0);
-    internal static IntPtr VoiceMemo_ObjectVector_lastObject(HandleRef v) => VAt(v, (ulong)V(v).Count - 1);
+    internal static IntPtr VoiceMemo_ObjectVector_lastObject(HandleRef v) => VLast(v);
     internal static void VoiceMemo_ObjectVector_addObject(HandleRef v, HandleRef o) => V(v).Add(o.Handle);
-    internal static void VoiceMemo_ObjectVector_removeObjectAtIndex(HandleRef v, ulong i) { if (i < (ulong)V(v).Count) V(v).RemoveAt((int)i); }
-    internal static void VoiceMemo_ObjectVector_insertObjectAtIndex(HandleRef v, HandleRef o, ulong i) { if (i <= (ulong)V(v).Count) V(v).Insert((int)i, o.Handle); }
-    internal static void VoiceMemo_ObjectVector_replaceObjectAtIndex(HandleRef v, HandleRef o, ulong i) { if (i < (ulong)V(v).Count) V(v)[(int)i] = o.Handle; }
+    internal static void VoiceMemo_ObjectVector_removeObjectAtIndex(HandleRef v, ulong i) => VRemove(v, i);
+    internal static void VoiceMemo_ObjectVector_insertObjectAtIndex(HandleRef v, HandleRef o, ulong i) => VInsert(v, o, i);
+    internal static void VoiceMemo_ObjectVector_replaceObjectAtIndex(HandleRef v, HandleRef o, ulong i) => VReplace(v, o, i);
     internal static void VoiceMemo_ObjectVector_removeAllObjects(HandleRef v) => V(v).Clear();
     internal static ulong VoiceMemo_ObjectVector_NotFound_get() => NotFound;
 

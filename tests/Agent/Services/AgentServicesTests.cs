@@ -40,12 +40,7 @@ namespace Tests.Agent.Services
 		static IPCRequest _Request(IPCRequestType type, string query)
 		{
 			IPCError error;
-			switch (type)
-			{
-				case IPCRequestType.Header: return IPCRequest.CreateHeaderRequest(query, out error);
-				case IPCRequestType.Get: return IPCRequest.CreateGetRequest(query, out error);
-				default: return IPCRequest.CreatePostRequest(query, "<Root/>", out error);
-			}
+			return IPCRequest.Create(type, query, type == IPCRequestType.Post ? "<Root/>" : null, out error);
 		}
 
 		// The known queries need the running App (its handlers load the WPF App type): not sent here.

@@ -73,7 +73,7 @@ namespace Tests.Norsanex.Managed
                 var client = new Client(name);
                 IPCError error;
                 IPCRequestState last;
-                var states = SendAsync(client, IPCRequest.CreateGetRequest(query, out error), out last);
+                var states = SendAsync(client, IPCRequest.Create(IPCRequestType.Get, query, null, out error), out last);
 
                 Assert.Equal(new List<IPCRequestStateStatus> { IPCRequestStateStatus.Connecting, IPCRequestStateStatus.RequestSent, finalState }, states);
                 Assert.Equal(status, last.Response.Status);

@@ -46,7 +46,7 @@ namespace NORSANEX.IPC {
 		IPCResponse _Send(IPCRequest request, Action<IPCRequestState> stateChangeHandler) {
 			if (request == null)
 				return _Fail(null, IPCRequestStateStatus.ClientError, IPCErrorCode.IPCClientConnectionErrorNullRequest, "The request is null", stateChangeHandler);
-			_Report(stateChangeHandler, new IPCRequestState(IPCRequestStateStatus.Connecting, request));
+			_Report(stateChangeHandler, new IPCRequestState(IPCRequestStateStatus.Connecting));
 			NamedPipeClientStream pipe;
 			try {
 				pipe = _Connection.Connect();
@@ -57,7 +57,7 @@ namespace NORSANEX.IPC {
 			using (pipe) {
 				try {
 					request.Write(pipe);
-					_Report(stateChangeHandler, new IPCRequestState(IPCRequestStateStatus.RequestSent, request));
+					_Report(stateChangeHandler, new IPCRequestState(IPCRequestStateStatus.RequestSent));
 					response = IPCResponse.Read(pipe);
 				} catch (Exception e) {
 					return _Fail(request, IPCRequestStateStatus.ClientError, IPCErrorCode.IPCClientConnectionErrorCommunication, "[" + e.GetType().Name + "] " + e.Message, stateChangeHandler);
@@ -66,14 +66,14 @@ namespace NORSANEX.IPC {
 			OnIPCResponse(request, response);
 			IPCRequestStateStatus answer = response.Status == IPCResponseStatus.ACK ? IPCRequestStateStatus.RequestAccepted
 				: (response.Status == IPCResponseStatus.NAK ? IPCRequestStateStatus.RequestRefused : IPCRequestStateStatus.ErrorResponse);
-			_Report(stateChangeHandler, new IPCRequestState(answer, request, response, response.Error));
+			_Report(stateChangeHandler, new IPCRequestState(answer, response, response.Error));
 			return response;
 		}
 
 		IPCResponse _Fail(IPCRequest request, IPCRequestStateStatus state, IPCErrorCode code, string message, Action<IPCRequestState> stateChangeHandler) {
 			IPCError error = new IPCError(code, message);
 			OnIPCClientError(request, error);
-			_Report(stateChangeHandler, new IPCRequestState(state, request, null, error));
+			_Report(stateChangeHandler, new IPCRequestState(state, null, error));
 			return null;
 		}
 

@@ -20,22 +20,14 @@ namespace NORSANEX.IPC {
 			Data = data;
 		}
 
-		public static IPCRequest CreateHeaderRequest(string query, out IPCError error) {
-			return _Create(IPCRequestType.Header, query, null, out error);
-		}
-
-		public static IPCRequest CreateGetRequest(string query, out IPCError error) {
-			return _Create(IPCRequestType.Get, query, null, out error);
-		}
-
 		/// <summary>
 		/// Returns null and sets error when data is of a kind the pipe cannot carry.
 		/// </summary>
 		public static IPCRequest CreatePostRequest(string query, object data, out IPCError error) {
-			return _Create(IPCRequestType.Post, query, data, out error);
+			return Create(IPCRequestType.Post, query, data, out error);
 		}
 
-		static IPCRequest _Create(IPCRequestType type, string query, object data, out IPCError error) {
+		internal static IPCRequest Create(IPCRequestType type, string query, object data, out IPCError error) {
 			if (!IPCPacket.IsSerializable(data)) {
 				error = new IPCError(IPCErrorCode.IPCPacketErrorDataNotSerializable, "Data of type " + data.GetType() + " cannot be sent");
 				return null;

@@ -8,15 +8,12 @@ namespace NORSANEX.IPC {
 
 		public IPCRequestStateStatus State { get; private set; }
 
-		public IPCRequest Request { get; private set; }
-
 		public IPCResponse Response { get; private set; }
 
 		public IPCError Error { get; private set; }
 
-		internal IPCRequestState(IPCRequestStateStatus state, IPCRequest request, IPCResponse response = null, IPCError error = null) {
+		internal IPCRequestState(IPCRequestStateStatus state, IPCResponse response = null, IPCError error = null) {
 			State = state;
-			Request = request;
 			Response = response;
 			Error = error;
 		}
