@@ -27,7 +27,7 @@ namespace NORSANEX.IPC {
 			return Create(IPCRequestType.Post, query, data, out error);
 		}
 
-		internal static IPCRequest Create(IPCRequestType type, string query, object data, out IPCError error) {
+		public static IPCRequest Create(IPCRequestType type, string query, object data, out IPCError error) {
 			if (!IPCPacket.IsSerializable(data)) {
 				error = new IPCError(IPCErrorCode.IPCPacketErrorDataNotSerializable, "Data of type " + data.GetType() + " cannot be sent");
 				return null;
