@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Tests.ObviVex
 {
+    [Collection("LocalizationManager.Shared")]
     public class InstallerLabelTests
     {
         // Every key obviVex's App, MainWindow and MobileDeviceInstaller look up.
