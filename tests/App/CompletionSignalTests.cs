@@ -1,4 +1,3 @@
-using System;
 using System.Threading;
 using App.Holders;
 using Xunit;
@@ -58,7 +57,7 @@ namespace Tests.Holders
 
             new Thread(() => { Thread.Sleep(50); signal.Complete(); }).Start();
 
-            Assert.True(signal.Wait(TimeSpan.FromSeconds(5)));
+            Assert.True(signal.Wait(5000));
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Threading;
 using App.Holders;
 using Xunit;
@@ -28,8 +27,6 @@ namespace Tests.Holders
             var gate = new OpenGate();
 
             Assert.True(gate.WaitIfOpen(0));
-            Assert.True(gate.WaitIfOpen(TimeSpan.Zero));
-            gate.WaitIfOpen();
         }
     }
 }

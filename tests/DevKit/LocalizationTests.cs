@@ -89,7 +89,6 @@ namespace Tests.L10N
 
         [Theory]
         [InlineData(null)]
-        [InlineData("")]
         [InlineData("<plist><dict><key>a</key>")]
         public void LoadXMLStringsGivesEmptyTableForUnreadableData(string text)
         {

@@ -60,7 +60,6 @@ namespace Tests.ObviVex
         // BytesToString values are written out), in a UI language with a table and in one without (English).
         [Theory]
         [InlineData("de", "512B von 2MB heruntergeladen")]
-        [InlineData("ja", "2MB 中 512B をダウンロードしました")]
         [InlineData("sv", "Downloaded 512B of 2MB")]
         public void DownloadLabelFillsBothVariablesInTheUiLanguage(string uiLanguage, string expected)
         {

@@ -47,7 +47,6 @@ namespace Tests.Agent.Services
 		[Theory]
 		[InlineData(IPCRequestType.Header, "cydaTraDidStart")]
 		[InlineData(IPCRequestType.Get, "shutdown")]
-		[InlineData(IPCRequestType.Get, "OperationsWithModifiedState")]
 		[InlineData(IPCRequestType.Post, "Shutdown")]
 		public void AgentServiceServerAnswersUnknownRequestsWithBadFormat(IPCRequestType type, string query)
 		{

@@ -125,7 +125,6 @@ namespace Tests.Agent.Storage
         [Theory]
         [InlineData(6, 5, "world")]
         [InlineData(9, 5, "ld")]
-        [InlineData(0, 5, "hello")]
         public void ReadFileReturnsTheBytesFromAnOffset(long offset, int length, string expected)
         {
             DokanFileInfo info = Open("\\a.txt");

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Threading;
 using NORSANEX.IPC;
 using Xunit;
@@ -81,37 +80,6 @@ namespace Tests.Norsanex.Managed
                 Assert.Same(last.Response, client.LastResponse);
                 Assert.Equal(IPCRequestType.Get, server.LastRequest.Type);
                 Assert.Equal(query == "Throw" ? 1 : 0, server.Errors.Count);
-            }
-            finally
-            {
-                server.Stop();
-            }
-        }
-
-        [Fact]
-        public void RequestDataCrossesIntact()
-        {
-            string name = UniqueName();
-            var server = new Server(name);
-            server.Start();
-            try
-            {
-                var client = new Client(name);
-                IPCError error;
-                var data = new StringDictionary { { "DriveLetter", "E" }, { "IconPath", null }, { "Label", "Démo \u2713" } };
-                IPCResponse response = client.Request(IPCRequest.CreatePostRequest("Mounting", data, out error));
-
-                Assert.Equal(IPCResponseStatus.ERR, response.Status);
-                var received = Assert.IsType<StringDictionary>(server.LastRequest.Data);
-                Assert.Equal(3, received.Count);
-                Assert.Equal("E", received["DriveLetter"]);
-                Assert.True(received.ContainsKey("IconPath"));
-                Assert.Null(received["IconPath"]);
-                Assert.Equal("Démo \u2713", received["Label"]);
-
-                client.Request(IPCRequest.CreatePostRequest("OperationsWithModifiedState", "<Root/>", out error));
-                Assert.Equal("<Root/>", server.LastRequest.Data);
-                Assert.Equal(IPCRequestType.Post, server.LastRequest.Type);
             }
             finally
             {

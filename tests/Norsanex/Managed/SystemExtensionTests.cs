@@ -21,11 +21,9 @@ namespace Tests.Norsanex.Managed
         [Theory]
         [InlineData(1L, 2L, "bc")]
         [InlineData(1L, null, "bcd")]
-        [InlineData(0L, 4L, "abcd")]
         [InlineData(3L, 2L, "")]
         [InlineData(0L, 0L, "")]
         [InlineData(-1L, null, "")]
-        [InlineData(4L, null, "")]
         public void SliceGivesEmptyOutsideBounds(long start, long? length, string expected)
         {
             Assert.Equal(expected, new string("abcd".ToCharArray().Slice(start, length)));

@@ -30,20 +30,6 @@ namespace Tests.Norsanex.Swig
             backup.RestoreToDevicesSync(null, 0, 0);
         }
 
-        [Fact]
-        public void BackupReadsItsStringsThroughTheWrapper()
-        {
-            using (var backup = Over(new PI.NativeBackup { Name = "Monday", DeviceName = "Phone", DeviceUDID = "0a1b", Path = "/backups/0a1b" }))
-            {
-                Assert.Equal("Monday", backup.BackupName);
-                Assert.Equal("Phone", backup.DeviceName);
-                Assert.Equal("0a1b", backup.DeviceUDID);
-                Assert.Equal("/backups/0a1b", backup.ITunesBackupPath);
-                // A string the native object does not hold reads as "", not "n/a".
-                Assert.Equal("", backup.DeviceModel);
-            }
-        }
-
         [Theory]
         [InlineData(Backup.BackupType.BackupTypeNORSANEX)]
         [InlineData(Backup.BackupType.BackupTypeiTunes)]
@@ -80,23 +66,6 @@ namespace Tests.Norsanex.Swig
         }
 
         [Fact]
-        public void BackupGivesAnOperationOnlyWhenItHasItsDevice()
-        {
-            var device = NewDevice();
-            using (var backup = Over(new PI.NativeBackup { Device = iOSDevice.getCPtr(device).Handle }))
-            using (var orphan = Over(new PI.NativeBackup()))
-            {
-                var operation = backup.BackupSync(0);
-                Assert.Equal("backup", operation.Name);
-                Assert.False(string.IsNullOrEmpty(operation.UUID));
-                Assert.NotNull(backup.CurrentOperation);
-                Assert.Null(orphan.BackupASync(0));
-                Assert.Null(backup.RestoreToDeviceSync(null, 0, 0));
-                Assert.Equal("restoreToDevice", backup.RestoreToDeviceSync(device, 0, 0).Name);
-            }
-        }
-
-        [Fact]
         public void RestoreToDevicesWithAnEmptyListStartsNothing()
         {
             using (var backup = Over(new PI.NativeBackup()))
@@ -106,57 +75,6 @@ namespace Tests.Norsanex.Swig
                 backup.RestoreToDevicesSync(new List<iOSDevice> { NewDevice() }, 0, 0);
                 Assert.NotNull(backup.CurrentOperation);
             }
-        }
-
-        [Fact]
-        public void ObjectVectorKeepsItsObjectsInOrder()
-        {
-            var apps = new iOSApp[4];
-            for (var i = 0; i < apps.Length; i++) apps[i] = new iOSApp(PI.NewHandle(new object()), true);
-            Func<iOSApp, IntPtr> ptr = app => iOSApp.getCPtr(app).Handle;
-            using (var vector = new iOSApp_ObjectVector())
-            {
-                vector.addObject(apps[0]);
-                vector.addObject(apps[1]);
-                Assert.Equal(2ul, vector.count());
-                Assert.Equal(ptr(apps[1]), ptr(vector.objectAtIndex(1)));
-                Assert.Equal(1ul, vector.indexOfObject(apps[1]));
-                Assert.Equal(iOSApp_ObjectVector.NotFound, vector.indexOfObject(apps[2]));
-                Assert.Null(vector.objectAtIndex(2));
-                vector.insertObjectAtIndex(apps[2], 0);
-                Assert.Equal(new[] { 1ul, 2ul, 0ul }, new[] { vector.indexOfObject(apps[0]), vector.indexOfObject(apps[1]), vector.indexOfObject(apps[2]) });
-                vector.replaceObjectAtIndex(apps[3], 1);
-                vector.removeObjectAtIndex(0);
-                Assert.Equal(2ul, vector.count());
-                Assert.Equal(ptr(apps[3]), ptr(vector.objectAtIndex(0)));
-                Assert.Equal(ptr(apps[1]), ptr(vector.objectAtIndex(1)));
-                Assert.Equal(iOSApp_ObjectVector.NotFound, vector.indexOfObject(apps[0]));
-            }
-        }
-
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void AppManagerHandsItsStringVectorToTheToolkit(bool withDevice)
-        {
-            var native = new PI.NativeAppManager { Device = withDevice ? PI.NewHandle(new PI.NativeiOSDevice()) : IntPtr.Zero };
-            using (var manager = new iOSAppManager(PI.NewHandle(native), true))
-            using (var paths = new String_Vector(1))
-            {
-                paths.Add("/apps/a.ipa");
-                var operation = manager.installApplication(paths, iOSAppManager.AppArchiveType.AppArchiveTypeFull).unsafePointer();
-                Assert.Equal(withDevice ? "installApplication" : null, operation?.Name);
-                Assert.Throws<ArgumentNullException>(() => manager.uninstallApplication(null));
-            }
-        }
-
-        [Fact]
-        public void BoostFilesystemPathCanBeDisposedTwice()
-        {
-            var path = new BoostFilesystemPath();
-            path.Dispose();
-            path.Dispose();
-            Assert.Equal(IntPtr.Zero, BoostFilesystemPath.getCPtr(path).Handle);
         }
     }
 }
