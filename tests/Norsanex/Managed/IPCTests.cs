@@ -39,22 +39,17 @@ namespace Tests.Norsanex.Managed
 
         static string UniqueName() { return "nxmanaged-test-" + Guid.NewGuid().ToString("N"); }
 
-        static List<IPCRequestStateStatus> SendAsync(Client client, IPCRequest request, out IPCRequestState last)
+        static List<IPCRequestStateStatus> SendAsync(Client client, IPCRequest request)
         {
             var states = new List<IPCRequestStateStatus>();
-            IPCRequestState final = null;
             var done = new ManualResetEventSlim();
             client.AsyncRequest(request, state =>
             {
                 states.Add(state.State);
                 if (state.State != IPCRequestStateStatus.Connecting && state.State != IPCRequestStateStatus.RequestSent)
-                {
-                    final = state;
                     done.Set();
-                }
             });
             Assert.True(done.Wait(10000));
-            last = final;
             return states;
         }
 
@@ -71,13 +66,11 @@ namespace Tests.Norsanex.Managed
             {
                 var client = new Client(name);
                 IPCError error;
-                IPCRequestState last;
-                var states = SendAsync(client, IPCRequest.Create(IPCRequestType.Get, query, null, out error), out last);
+                var states = SendAsync(client, IPCRequest.Create(IPCRequestType.Get, query, null, out error));
 
                 Assert.Equal(new List<IPCRequestStateStatus> { IPCRequestStateStatus.Connecting, IPCRequestStateStatus.RequestSent, finalState }, states);
-                Assert.Equal(status, last.Response.Status);
-                Assert.Equal(code, last.Response.Error == null ? IPCErrorCode.IPCErrorSuccess : last.Response.Error.Code);
-                Assert.Same(last.Response, client.LastResponse);
+                Assert.Equal(status, client.LastResponse.Status);
+                Assert.Equal(code, client.LastResponse.Error == null ? IPCErrorCode.IPCErrorSuccess : client.LastResponse.Error.Code);
                 Assert.Equal(IPCRequestType.Get, server.LastRequest.Type);
                 Assert.Equal(query == "Throw" ? 1 : 0, server.Errors.Count);
             }
@@ -92,12 +85,10 @@ namespace Tests.Norsanex.Managed
         {
             var client = new Client(UniqueName());
             IPCError error;
-            IPCRequestState last;
-            var states = SendAsync(client, IPCRequest.CreatePostRequest("OperationStop", "uuid", out error), out last);
+            var states = SendAsync(client, IPCRequest.CreatePostRequest("OperationStop", "uuid", out error));
 
             Assert.Equal(new List<IPCRequestStateStatus> { IPCRequestStateStatus.Connecting, IPCRequestStateStatus.ConnectionFailed }, states);
-            Assert.Equal(IPCErrorCode.IPCClientConnectionErrorServerUnreachable, last.Error.Code);
-            Assert.Same(last.Error, client.LastError);
+            Assert.Equal(IPCErrorCode.IPCClientConnectionErrorServerUnreachable, client.LastError.Code);
             Assert.Null(client.LastResponse);
         }
 

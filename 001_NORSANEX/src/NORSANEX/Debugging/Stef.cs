@@ -15,10 +15,6 @@ namespace NORSANEX.Debugging {
 			_Write("WARNING", message);
 		}
 
-		public static void Error(string message) {
-			_Write("ERROR", message);
-		}
-
 		/// <summary>
 		/// The message is a format string only when args are given.
 		/// </summary>

@@ -66,14 +66,14 @@ namespace NORSANEX.IPC {
 			OnIPCResponse(request, response);
 			IPCRequestStateStatus answer = response.Status == IPCResponseStatus.ACK ? IPCRequestStateStatus.RequestAccepted
 				: (response.Status == IPCResponseStatus.NAK ? IPCRequestStateStatus.RequestRefused : IPCRequestStateStatus.ErrorResponse);
-			_Report(stateChangeHandler, new IPCRequestState(answer, response, response.Error));
+			_Report(stateChangeHandler, new IPCRequestState(answer));
 			return response;
 		}
 
 		IPCResponse _Fail(IPCRequest request, IPCRequestStateStatus state, IPCErrorCode code, string message, Action<IPCRequestState> stateChangeHandler) {
 			IPCError error = new IPCError(code, message);
 			OnIPCClientError(request, error);
-			_Report(stateChangeHandler, new IPCRequestState(state, null, error));
+			_Report(stateChangeHandler, new IPCRequestState(state));
 			return null;
 		}
 
