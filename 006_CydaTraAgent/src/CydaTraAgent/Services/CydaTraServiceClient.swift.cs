@@ -19,8 +19,8 @@ namespace CydaTraAgent.Services
         }
 
         /// <summary>
-        /// Only logs responses; Data is included only for text content so binary payloads are not
-        /// written to the log.
+        /// Only logs responses; Data is included when the content type is Data, and stream content
+        /// is not written to the log.
         /// </summary>
         public override void OnIPCResponse(IPCRequest request, IPCResponse response)
         {
