@@ -121,13 +121,13 @@ namespace obviVex
 
                             foreach (var package in await dCatHandler1.GetPackagesForProductAsync(null)) {
                                 var pkgFullName = package.PackageMoniker;
-                                if (pkgFullName.StartsWith(mobileDeviceVersionInfo.packageNamePrefix) && pkgFullName.EndsWith(mobileDeviceVersionInfo.packageNameSuffix)) {
+                                if (pkgFullName.StartsWith(mobileDeviceVersionInfo.packageNamePrefix) && pkgFullName.EndsWith(mobileDeviceVersionInfo.packageNameSuffix ?? "")) {
                                     msPackageUri = package.PackageUri.ToString();
                                     msPackageFullName = pkgFullName;
 
                                     WriteLog($"Found main package: {pkgFullName}");
                                 }
-                                else if (pkgFullName.StartsWith(mobileDeviceVersionInfo.depPackageNamePrefix) && pkgFullName.Contains(mobileDeviceVersionInfo.depPackageNameInfix)) {
+                                else if (mobileDeviceVersionInfo.depPackageNamePrefix != null && pkgFullName.StartsWith(mobileDeviceVersionInfo.depPackageNamePrefix) && pkgFullName.Contains(mobileDeviceVersionInfo.depPackageNameInfix ?? "")) {
                                     msDepPackageUri = package.PackageUri.ToString();
                                     WriteLog($"Found dependency package: {pkgFullName}");
                                 }
@@ -573,16 +573,18 @@ namespace obviVex
 
                     Directory.CreateDirectory(CydaTraMobileDeviceTempExtractionPath());
                     ZipFile.ExtractToDirectory(CydaTraAppleDriversPackagePath(), CydaTraMobileDeviceTempExtractionPath());
+                    // Redirection needs UseShellExecute off, and "runas" elevates only through the shell.
+                    var elevated = IsRunningAsAdministrator();
 
                     var p = Process.Start(new ProcessStartInfo {
                         FileName = Environment.SystemDirectory + "\\pnputil.exe",
                         Arguments = "-i -a \"" + (CydaTraMobileDeviceTempExtractionPath() + "\\AppleDrivers" + ((Environment.Is64BitOperatingSystem) ? "64" : "32") + "\\Drivers\\usbaapl" + ((Environment.Is64BitOperatingSystem) ? "64" : "") + ".inf") + "\"",
-                        WindowStyle = ProcessWindowStyle.Hidden, UseShellExecute = false,
-                        RedirectStandardOutput = true, RedirectStandardError = true, CreateNoWindow = true,
+                        WindowStyle = ProcessWindowStyle.Hidden, UseShellExecute = !elevated,
+                        RedirectStandardOutput = elevated, RedirectStandardError = elevated, CreateNoWindow = true,
                         Verb = "runas"
                     });
-                    var output = p.StandardOutput.ReadToEnd();
-                    var error = p.StandardError.ReadToEnd();
+                    var output = elevated ? p.StandardOutput.ReadToEnd() : "";
+                    var error = elevated ? p.StandardError.ReadToEnd() : "";
                     p.WaitForExit();
 
                     if (!string.IsNullOrEmpty(error)) {
@@ -593,12 +595,12 @@ namespace obviVex
                     p = Process.Start(new ProcessStartInfo {
                         FileName = Environment.SystemDirectory + "\\pnputil.exe",
                         Arguments = "-i -a \"" + (CydaTraMobileDeviceTempExtractionPath() + "\\AppleDrivers" + ((Environment.Is64BitOperatingSystem) ? "64" : "32") + "\\NetDrivers\\netaapl" + ((Environment.Is64BitOperatingSystem) ? "64" : "") + ".inf") + "\"",
-                        WindowStyle = ProcessWindowStyle.Hidden, UseShellExecute = false,
-                        RedirectStandardOutput = true, RedirectStandardError = true, CreateNoWindow = true,
+                        WindowStyle = ProcessWindowStyle.Hidden, UseShellExecute = !elevated,
+                        RedirectStandardOutput = elevated, RedirectStandardError = elevated, CreateNoWindow = true,
                         Verb = "runas"
                     });
-                    output = p.StandardOutput.ReadToEnd();
-                    error = p.StandardError.ReadToEnd();
+                    output = elevated ? p.StandardOutput.ReadToEnd() : "";
+                    error = elevated ? p.StandardError.ReadToEnd() : "";
                     p.WaitForExit();
 
                     if (!string.IsNullOrEmpty(error)) {
@@ -875,7 +877,7 @@ namespace obviVex
                     }
                     else {
 
-                        var platformKey = mobiledeviceWindowsKey.SelectSingleNode("//key[.='" + ((Environment.Is64BitProcess) ? "64-bit" : "32-bit") + "']");
+                        var platformKey = mobiledeviceWindowsKey.SelectSingleNode("following-sibling::*[1]/key[.='" + ((Environment.Is64BitProcess) ? "64-bit" : "32-bit") + "']");
                         if (platformKey == null) {
                             var msg = $"cydaTra versions.plist: platfrom arch is missing.";
                             _mainWindow.SetMessage(msg);
@@ -1101,7 +1103,7 @@ namespace obviVex
                     var dSecurity = Directory.GetAccessControl(path);
 
                     FileSystemAccessRule fsAccessRule = new FileSystemAccessRule(
-                        new SecurityIdentifier(WellKnownSidType.WorldSid, null),
+                        WindowsIdentity.GetCurrent().User,
                         FileSystemRights.FullControl,
                         AccessControlType.Allow);
 
@@ -1113,7 +1115,7 @@ namespace obviVex
                     var fSecurity = File.GetAccessControl(path);
 
                     FileSystemAccessRule fsAccessRule = new FileSystemAccessRule(
-                        new SecurityIdentifier(WellKnownSidType.WorldSid, null),
+                        WindowsIdentity.GetCurrent().User,
                         FileSystemRights.FullControl,
                         AccessControlType.Allow);
 
