@@ -8,7 +8,7 @@ namespace PortableDeviceApiLib {
 	/// <summary>
 	/// [TypeIdentifier] makes these local equivalents of PortableDeviceApiLib types, so the Guid
 	/// must match exactly. For COM calls, declaration order fixes the vtable slots; do not reorder
-	/// or insert members.
+	/// or insert members. A _VtblGapN_M placeholder stands for M native slots not declared here.
 	/// </summary>
 	[ComImport]
 	[TypeIdentifier]
@@ -24,9 +24,11 @@ namespace PortableDeviceApiLib {
 	[Guid("6848F6F2-3155-4F86-B6F5-263EEEAB3143")]
 	[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
 	public interface IPortableDeviceValues {
+		void _VtblGap1_3();
 		void GetValue([In] ref _tagpropertykey key, out PortableDeviceApiLib.tag_inner_PROPVARIANT pValue);
 		void SetStringValue([In] ref _tagpropertykey key, [In][MarshalAs(UnmanagedType.LPWStr)] string Value);
 		void GetStringValue([In] ref _tagpropertykey key, [MarshalAs(UnmanagedType.LPWStr)] out string pValue);
+		void _VtblGap2_19();
 		void GetGuidValue([In] ref _tagpropertykey key, out Guid pValue);
 	}
 
