@@ -136,9 +136,10 @@ namespace App.Holders
                     {
                         NativeMethods.SystemInfoStruct sysInfo = new NativeMethods.SystemInfoStruct();
                         // Relies on the WindowsVersion enum being declared in release order, so
-                        // every version from Windows7 upward takes the native call and older ones
-                        // take GetSystemInfo.
-                        if (OsVersion >= WindowsVersion.Windows7)
+                        // every version from WindowsXp upward, and one that resolves to Unknown,
+                        // takes the native call (a 32-bit process on 64-bit Windows then still sees
+                        // X64) and older ones take GetSystemInfo.
+                        if (OsVersion >= WindowsVersion.WindowsXp || OsVersion == WindowsVersion.Unknown)
                         {
                             NativeMethods.GetNativeSystemInfo(ref sysInfo);
                         }
@@ -226,18 +227,21 @@ namespace App.Holders
 
         public static string GetProcessorId()
         {
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_Processor");
-
-            // Returns the ID of the first processor that has one. An instance whose property is
-            // null throws inside the try and is skipped, and null means no instance gave a value.
-            foreach (ManagementObject obj in searcher.Get())
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_Processor"))
+            using (ManagementObjectCollection results = searcher.Get())
             {
-                try
+                // Returns the ID of the first processor that has one. An instance whose property is
+                // null throws inside the try and is skipped, and null means no instance gave a value.
+                foreach (ManagementObject obj in results)
                 {
-                    return obj["ProcessorId"].ToString();
-                }
-                catch
-                {
+                    using (obj)
+                        try
+                        {
+                            return obj["ProcessorId"].ToString();
+                        }
+                        catch
+                        {
+                        }
                 }
             }
             return null;
@@ -245,18 +249,21 @@ namespace App.Holders
 
         public static string GetOsCaption()
         {
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem");
-
-            // Takes the caption of the first operating system instance that has one. Null is
-            // returned when none has one, and Product turns that into Unknown.
-            foreach (ManagementObject obj in searcher.Get())
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem"))
+            using (ManagementObjectCollection results = searcher.Get())
             {
-                try
+                // Takes the caption of the first operating system instance that has one. Null is
+                // returned when none has one, and Product turns that into Unknown.
+                foreach (ManagementObject obj in results)
                 {
-                    return obj["Caption"].ToString();
-                }
-                catch
-                {
+                    using (obj)
+                        try
+                        {
+                            return obj["Caption"].ToString();
+                        }
+                        catch
+                        {
+                        }
                 }
             }
             return null;

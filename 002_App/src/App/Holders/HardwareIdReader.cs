@@ -59,7 +59,9 @@ namespace App.Holders
                     new ManagementObjectSearcher(StringLookup.GetString(2243));
                 // Only the first WMI result is used; an empty result set leaves the value empty,
                 // so the registry fallback runs.
-                using (var enumerator = managementObjectSearcher.Get().GetEnumerator())
+                using (managementObjectSearcher)
+                using (var results = managementObjectSearcher.Get())
+                using (var enumerator = results.GetEnumerator())
                 {
                     while (enumerator.MoveNext())
                     {

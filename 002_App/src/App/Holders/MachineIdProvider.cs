@@ -230,6 +230,7 @@ namespace App.Holders
             var hashAlgorithm = HashAlgorithmFactory.Create();
 
             var values = hashAlgorithm.ComputeHash(bytes);
+            hashAlgorithm.Dispose();
             var stringBuilder = new StringBuilder();
             // Each hash byte is formatted with the same format string and stepping as in SignId;
             // both loops must stay identical or every stored identifier will fail the check.
@@ -260,6 +261,7 @@ namespace App.Holders
                 StringLookup.GetString(1954)));
             var hashAlgorithm = HashAlgorithmFactory.Create();
             var values = hashAlgorithm.ComputeHash(content);
+            hashAlgorithm.Dispose();
             var stringBuilder = new StringBuilder();
             for (var i = ConstantPool.GetInt32(796);
                 i < values.Length;

@@ -215,9 +215,9 @@ namespace App.Holders
 
             // The request stream must be closed before GetResponse is called, otherwise the
             // request is not complete.
-            Stream destination = request.GetRequestStream();
-            destination.Write(body, ConstantPool.GetInt(364), body.Length);
-            destination.Close();
+            using (Stream destination = request.GetRequestStream()) {
+                destination.Write(body, ConstantPool.GetInt(364), body.Length);
+            }
             return request;
         }
 
