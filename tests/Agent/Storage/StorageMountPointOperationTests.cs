@@ -111,6 +111,8 @@ namespace Tests.Agent.Storage
             _Operation.Cleanup("\\a.txt", info);
 
             Assert.Equal("", File.ReadAllText(Path.Combine(_Device, "a.txt")));
+            Assert.Equal(DokanNet.ERROR_ACCESS_DENIED, _Operation.CreateFile("\\Docs", FileAccess.Write, FileShare.None, FileMode.Create, FileOptions.None, new DokanFileInfo()));
+            Assert.True(File.Exists(Path.Combine(_Device, "Docs", "note.txt")));
         }
 
         [Fact]

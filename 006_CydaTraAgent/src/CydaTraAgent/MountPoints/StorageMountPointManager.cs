@@ -109,9 +109,12 @@ namespace CydaTraAgent.MountPoints
         /// </summary>
         public Boolean DriveLetterIsActiveMountPoint(String driveLetter)
         {
-            foreach( StorageMountPoint mountPoint in _ActiveMountPoints.Values )
-            if( mountPoint.DriveLetter == driveLetter[ 0 ] )
-                return true;
+            lock( _Lock )
+            {
+                foreach( StorageMountPoint mountPoint in _ActiveMountPoints.Values )
+                if( mountPoint.DriveLetter == driveLetter[ 0 ] )
+                    return true;
+            }
 
             return false;
         }

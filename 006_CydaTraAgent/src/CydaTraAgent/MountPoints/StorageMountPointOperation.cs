@@ -370,22 +370,22 @@ namespace CydaTraAgent.MountPoints
                     // Truncate is carried out as delete then recreate. The device item is removed
                     // and the parent relisted. The mode then falls through to the CreateNew branch
                     // below with the context cleared, so a new empty file is created in place of
-                    // the old one.
+                    // the old one. A directory is refused and left as it is.
                     if (mode == FileMode.Truncate)
                     {
                         if (context == null)
                         {
                             returnStatus = DokanNet.ERROR_FILE_NOT_FOUND;
                         }
+                        else if (context.Node.IsDirectory)
+                        {
+                            _Logger.Warning("Truncate called on a directory !!!");
+                            returnStatus = DokanNet.ERROR_ACCESS_DENIED;
+                        }
                         else
                         {
                             StorageManager.RemoveStorageItemSync(context.Node.StorageItem);
                             context.RefreshParent();
-
-                            if (context.Node.IsDirectory)
-                            {
-                                _Logger.Warning("Truncate called on a directory !!!");
-                            }
 
                             context = null;
                             mode = FileMode.CreateNew;
@@ -526,10 +526,9 @@ namespace CydaTraAgent.MountPoints
                             string destinationFile = TempFolder + filename;
                             StorageManager.CopyStorageItemSync(StorageItem.StorageItemWithStringURL(destinationFile), context.Node.StorageItem);
 
-                            // This assignment is intended. result is true only when the refresh
-                            // succeeds, and it is set again once the new context turns out to be a
+                            // result is set only once the new context turns out to be a
                             // directory.
-                            if (result = context.Refresh())
+                            if (context.Refresh())
                             {
                                 context = _CreateContext(filename);
 
@@ -739,8 +738,8 @@ namespace CydaTraAgent.MountPoints
         }
 
         /// <summary>
-        /// Runs when the handle is closed. It performs any deferred delete, or closes the device
-        /// file that was opened by ReadFile or WriteFile. It always returns DOKAN_SUCCESS, whatever
+        /// Runs when the handle is closed. It closes the device file that was opened by ReadFile
+        /// or WriteFile, and performs any deferred delete. It always returns DOKAN_SUCCESS, whatever
         /// the outcome, and the outcome goes only to the log.
         /// </summary>
         public int Cleanup(string filename, DokanFileInfo info)
@@ -757,6 +756,8 @@ namespace CydaTraAgent.MountPoints
 
                     if (context != null && context.DeleteOnClose)
                     {
+                        if (context.FileIsOpen == true)
+                            StorageManager.CloseFile(context.Node.StorageItem);
                         result = (DeleteFile(filename, info) == DokanNet.DOKAN_SUCCESS);
                     }
                     else if (context != null && context.FileIsOpen == true)
@@ -1000,15 +1001,15 @@ namespace CydaTraAgent.MountPoints
                     {
                         _StorageManager.OpenFile(context.Node.StorageItem);
                         context.TempFileMode = _OperationContext.TempFileTransferMode.Read;
+                        // Set as soon as the device file is open, so Cleanup closes it even when
+                        // no read returns data.
+                        context.FileIsOpen = true;
                     }
 
                     fileHandle = _StorageManager.ReadFile(context.Node.StorageItem, (uint)buffer.Length, (ulong)offset);
 
                     if (fileHandle != null)
                     {
-                        // FileIsOpen is set only after the device returns data. If the first read
-                        // fails, the next call runs OpenFile again.
-                        context.FileIsOpen = true;
                         // Only BufferLength bytes are copied and reported. A short read at the end
                         // of the file returns fewer bytes than the buffer can hold.
                         Array.Copy(fileHandle.Buffer, buffer, (int)fileHandle.BufferLength);
@@ -1050,13 +1051,13 @@ namespace CydaTraAgent.MountPoints
                     {
                         _StorageManager.OpenFile(context.Node.StorageItem);
                         context.TempFileMode = _OperationContext.TempFileTransferMode.Write;
+                        context.FileIsOpen = true;
                     }
 
                     fileHandle = _StorageManager.WriteFile(context.Node.StorageItem, buffer, (ulong)offset);
 
                     if (fileHandle != null)
                     {
-                        context.FileIsOpen = true;
                         writtenBytes = fileHandle.BufferLength;                        
                         result = true;
                     }

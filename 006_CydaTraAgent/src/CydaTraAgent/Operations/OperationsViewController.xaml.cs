@@ -62,9 +62,11 @@ namespace CydaTraAgent.Operations {
 
             OperationListViewItem operationListViewItem = null;
             Boolean addOperation = true;
+            Boolean wasActive = false;
 
             foreach (OperationListViewItem item in OperationListViewController.DataSource) {
                 if (operation.UUID == item.Operation.UUID) {
+                    wasActive = item.Operation.OperationStatus != Operation.Status.Completed && item.Operation.OperationStatus != Operation.Status.Failed;
                     item.Operation.CopyPropertiesFromOperation(operation);
                     addOperation = false;
                     break;
@@ -72,8 +74,10 @@ namespace CydaTraAgent.Operations {
             }
 
             // The count is read once, adjusted by at most one, and written back. A new item adds
-            // one, whatever its status.
+            // one unless it is already Completed or Failed; an update takes one off only when it
+            // ends an operation that was still active.
             uint numberOfActiveOperations = OperationListViewController.NumberOfActiveOperations;
+            Boolean isFinished = operation.OperationStatus == Operation.Status.Completed || operation.OperationStatus == Operation.Status.Failed;
 
             if (addOperation) {
                 operationListViewItem = new OperationListViewItem(operation);
@@ -83,10 +87,10 @@ namespace CydaTraAgent.Operations {
                 // Inserted at index 0 so the newest operation is shown first.
                 OperationListViewController.DataSource.Insert(0, operationListViewItem);
                 OperationListViewController.SetHasOperations(true);
-                numberOfActiveOperations++;
+                if (!isFinished) numberOfActiveOperations++;
             }
 
-            else if (operation.OperationStatus == Operation.Status.Completed || operation.OperationStatus == Operation.Status.Failed) {
+            else if (isFinished && wasActive) {
                 numberOfActiveOperations--;
             }
 

@@ -34,7 +34,9 @@ namespace CydaTraAgent.Shortcuts
 
         void _ShortcutsViewController_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
-            SubscribeToDeviceManagerNotifications();
+            // Loaded fires again each time the page comes back; one observer is enough.
+            if (_DeviceManagerObserver == null)
+                SubscribeToDeviceManagerNotifications();
             StartDeviceManagerNotifications();
         }
 
