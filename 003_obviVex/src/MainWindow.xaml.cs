@@ -136,8 +136,8 @@ namespace obviVex
 		{
 			Dispatcher.BeginInvoke(new Action(() =>
 			{
-				var bytesInBytes = double.Parse(e.BytesReceived.ToString());
-				var totalBytesInBytes = double.Parse(e.TotalBytesToReceive.ToString());
+				double bytesInBytes = e.BytesReceived;
+				double totalBytesInBytes = e.TotalBytesToReceive;
 				// With 512 of 2048 bytes received this gives 25; when the total is unknown (-1 or 0)
 				// the bar is left as it is.
 				double percentage = bytesInBytes / totalBytesInBytes * 100;
@@ -149,7 +149,7 @@ namespace obviVex
                 
 				this.message.Text = DevKit.L10N.Localized.String("DownloadedNumberOfBytesReceivedOnTotalBytes", dict);
 				// Truncation keeps the bar on whole percents, so 99.9 shows as 99.
-				if (totalBytesInBytes > 0) progressbar.Value = int.Parse(Math.Truncate(percentage).ToString());
+				if (totalBytesInBytes > 0) progressbar.Value = Math.Truncate(percentage);
 			}));
 		}
 

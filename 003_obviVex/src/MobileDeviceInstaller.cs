@@ -103,12 +103,12 @@ namespace obviVex
                     }
                     else {
 
-                        StoreLib.Services.DisplayCatalogHandler dCatHandler1 = new StoreLib.Services.DisplayCatalogHandler(StoreLib.Models.DCatEndpoint.Production, new StoreLib.Services.Locale(StoreLib.Services.Market.US, StoreLib.Services.Lang.en, true));
-                        await dCatHandler1.QueryDCATAsync(mobileDeviceVersionInfo.packageStoreID, StoreLib.Models.IdentiferType.ProductId);
+                        StoreLib.Services.DisplayCatalogHandler dCatHandler = new StoreLib.Services.DisplayCatalogHandler(StoreLib.Models.DCatEndpoint.Production, new StoreLib.Services.Locale(StoreLib.Services.Market.US, StoreLib.Services.Lang.en, true));
+                        await dCatHandler.QueryDCATAsync(mobileDeviceVersionInfo.packageStoreID, StoreLib.Models.IdentiferType.ProductId);
 
-                        if (!dCatHandler1.IsFound) {
+                        if (!dCatHandler.IsFound) {
 
-                            var msg = "Apple Mobile Device components not found:" + dCatHandler1.Error.Message;
+                            var msg = "Apple Mobile Device components not found:" + dCatHandler.Error.Message;
                             _mainWindow.SetMessage(msg);
                             _mainWindow.SetProgressBarIndeterminate(false);
 
@@ -119,7 +119,7 @@ namespace obviVex
                             string msPackageUri = "";
                             string msDepPackageUri = "";
 
-                            foreach (var package in await dCatHandler1.GetPackagesForProductAsync(null)) {
+                            foreach (var package in await dCatHandler.GetPackagesForProductAsync(null)) {
                                 var pkgFullName = package.PackageMoniker;
                                 if (pkgFullName.StartsWith(mobileDeviceVersionInfo.packageNamePrefix) && pkgFullName.EndsWith(mobileDeviceVersionInfo.packageNameSuffix ?? "")) {
                                     msPackageUri = package.PackageUri.ToString();

@@ -14,17 +14,17 @@ namespace System
         /// </summary>
         public static string Join<T>(this T[] array, string separator)
         {
-            var stringArray = "";
+            var joined = "";
             int i = 0;
             if (array.Length > 0)
             {
                 for (; i < array.Length - 1; i++)
                 {
-                    stringArray += array[i] + separator;
+                    joined += array[i] + separator;
                 }
-                stringArray += array[i];
+                joined += array[i];
             }
-            return stringArray;
+            return joined;
         }
         #endregion
 

@@ -85,29 +85,29 @@ namespace System
         /// </summary>
         public static string ToValidFileName(this string source, string replacement = "_")
         {
-            char[] invalid_characters = Path.GetInvalidFileNameChars();
+            char[] invalidCharacters = Path.GetInvalidFileNameChars();
             string validFileName = "";
 
             if (replacement == null)
                 replacement = "";
-            else if (!replacement.ToString().IsValidFileName())
+            else if (!replacement.IsValidFileName())
                 replacement = "_";
 
-            bool characterIsValid;
+            bool characterIsInvalid;
 
             for (int characterIndex = 0; characterIndex < source.Length; characterIndex++)
             {
-                characterIsValid = false;
-                for (int invalidCharacterIndex = 0; invalidCharacterIndex < invalid_characters.Length; invalidCharacterIndex++)
+                characterIsInvalid = false;
+                for (int invalidCharacterIndex = 0; invalidCharacterIndex < invalidCharacters.Length; invalidCharacterIndex++)
                 {
-                    if (source[characterIndex] == invalid_characters[invalidCharacterIndex])
+                    if (source[characterIndex] == invalidCharacters[invalidCharacterIndex])
                     {
                         validFileName += replacement;
-                        characterIsValid = true;
+                        characterIsInvalid = true;
                         break;
                     }
                 }
-                if (!characterIsValid)
+                if (!characterIsInvalid)
                     validFileName += source[characterIndex];
             }
             return validFileName;

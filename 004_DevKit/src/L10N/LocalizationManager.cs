@@ -145,12 +145,12 @@ namespace DevKit.L10N
             {
                 try
                 {
-                    string legacy = provider(key, variables);
+                    string provided = provider(key, variables);
                     // A provider that returns null or echoes the key back counts as "no
                     // translation", so the bundled text is used instead.
-                    if (legacy != null && legacy != key)
+                    if (provided != null && provided != key)
                     {
-                        return legacy;
+                        return provided;
                     }
                 }
                 catch { }

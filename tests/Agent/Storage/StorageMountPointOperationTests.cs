@@ -201,7 +201,7 @@ namespace Tests.Agent.Storage
         {
             // The manager's constructor needs the running WPF application; the letter choice does not.
             var manager = (StorageMountPointManager)FormatterServices.GetUninitializedObject(typeof(StorageMountPointManager));
-            var choose = typeof(StorageMountPointManager).GetMethod("_GetNextAvalableDriveLetter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var choose = typeof(StorageMountPointManager).GetMethod("_GetNextAvailableDriveLetter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             char expected = "EFGHIJKLMNOPQRSTUVWXY".First(c => !DriveInfo.GetDrives().Any(d => char.ToUpperInvariant(d.Name[0]) == c));
 
             Assert.Equal(expected, (char)choose.Invoke(manager, null));

@@ -12,7 +12,7 @@ namespace App.Holders
         private ManualResetEvent internalEvent = new ManualResetEvent(false);
 
         private bool completed = false;
-        private List<CompletionSignal> cloneList = new List<CompletionSignal>();
+        private List<CompletionSignal> children = new List<CompletionSignal>();
 
         public bool IsCancelled
         {
@@ -26,9 +26,9 @@ namespace App.Holders
                 // Cancel only sets the flag on this signal and every child. It does not set the
                 // event, so waiting threads keep waiting.
                 isCancelled = true;
-                for (int index = 0; index < cloneList.Count; index++)
+                for (int index = 0; index < children.Count; index++)
                 {
-                    cloneList[index].Cancel();
+                    children[index].Cancel();
                 }
             }
         }
@@ -55,7 +55,7 @@ namespace App.Holders
                     internalEvent.Set();
                     // Listeners run on a new background thread that does not hold this lock, so
                     // Complete returns without waiting for them.
-                    SetEventQueue();
+                    OnCompletedInBackground();
                 }
             }
         }
@@ -80,20 +80,20 @@ namespace App.Holders
         {
             lock (lockObject)
             {
-                CompletionSignal cloneEvent = new CompletionSignal();
+                CompletionSignal child = new CompletionSignal();
                 // The child shares this lock, so Cancel can recurse into children under one lock,
                 // because Monitor locks are re-entrant.
-                cloneEvent.lockObject = lockObject;
+                child.lockObject = lockObject;
                 // A child made after Cancel starts out cancelled.
-                cloneEvent.isCancelled = isCancelled;
-                cloneList.Add(cloneEvent);
-                return cloneEvent;
+                child.isCancelled = isCancelled;
+                children.Add(child);
+                return child;
             }
         }
 
         public event Action<CompletionSignal> Completed;
 
-        private void SetEvent()
+        private void OnCompleted()
         {
             Action<CompletionSignal> handler = Completed;
             if (handler != null)
@@ -102,11 +102,11 @@ namespace App.Holders
             }
         }
 
-        private void SetEventQueue()
+        private void OnCompletedInBackground()
         {
-            var t1 = new Thread(SetEvent);
-            t1.IsBackground = true;
-            t1.Start();
+            var thread = new Thread(OnCompleted);
+            thread.IsBackground = true;
+            thread.Start();
         }
     }
 }

@@ -40,7 +40,7 @@ namespace App.Holders
 
         public void Wait()
         {
-            bool wait = internalEvent.WaitOne();
+            internalEvent.WaitOne();
         }
 
         public bool Wait(int millisecondsTimeout)

@@ -307,9 +307,9 @@ namespace App.Holders
             try  {
                 HttpWebRequest request = CreateGetRequest(url);
                 request.GetResponse().Close();
-                return new FetchResult((Stream) null, ConstantPool.GetInt(400) != 0);
+                return new FetchResult(null, ConstantPool.GetInt(400) != 0);
             } catch (Exception error) {
-                return new FetchResult((Stream) null, error);
+                return new FetchResult(null, error);
             }
         }
 
@@ -334,7 +334,7 @@ namespace App.Holders
                 Stream memory = ReadToMemory(response);
                 return new FetchResult(memory, ConstantPool.GetInt(408) != 0);
             } catch (Exception error) {
-                return new FetchResult((Stream) null, error);
+                return new FetchResult(null, error);
             }
         }
 
@@ -387,9 +387,9 @@ namespace App.Holders
             try  {
                 HttpWebRequest request = CreatePostRequest(url, body);
                 request.GetResponse().Close();
-                return new FetchResult((Stream) null, ConstantPool.GetInt(424) != 0);
+                return new FetchResult(null, ConstantPool.GetInt(424) != 0);
             } catch (Exception error) {
-                return new FetchResult((Stream) null, error);
+                return new FetchResult(null, error);
             }
         }
 
@@ -414,7 +414,7 @@ namespace App.Holders
                 Stream memory = ReadToMemory(response);
                 return new FetchResult(memory, ConstantPool.GetInt(432) != 0);
             } catch (Exception error) {
-                return new FetchResult((Stream) null, error);
+                return new FetchResult(null, error);
             }
         }
 

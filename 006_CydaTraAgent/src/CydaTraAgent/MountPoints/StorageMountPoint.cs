@@ -300,7 +300,7 @@ namespace CydaTraAgent.MountPoints
 
 				_ItemsHavingReportedError.Add(theItem);
 				
-				_StarErrorReportingWaittWaitTimer();
+				_StartErrorReportingWaitTimer();
 				
 				// The dialog is shown while _Lock is held, so other locked members wait until the
 				// call returns.
@@ -322,7 +322,7 @@ namespace CydaTraAgent.MountPoints
 		/// Each new error restarts the 100 ms one-shot window, so the list clears only 100 ms after
 		/// the last reported error.
 		/// </summary>
-		void _StarErrorReportingWaittWaitTimer()
+		void _StartErrorReportingWaitTimer()
 		{
 			lock (_Lock)
 			{

@@ -55,7 +55,7 @@ namespace CydaTraAgent.MountPoints
                     return;
                 }
 
-                Char driveLetter = _GetNextAvalableDriveLetter();
+                Char driveLetter = _GetNextAvailableDriveLetter();
                 if( driveLetter == (Char) 0 )
                 {
                     Stef.Error( "No drive letter available..." );
@@ -136,7 +136,7 @@ namespace CydaTraAgent.MountPoints
         }
 
 
-        private Char _GetNextAvalableDriveLetter()
+        private Char _GetNextAvailableDriveLetter()
         {
             List<Char> availableLetters = new List<Char>();
             // Candidate letters run E through Y; earlier and later letters are never offered.

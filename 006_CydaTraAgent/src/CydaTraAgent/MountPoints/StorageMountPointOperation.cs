@@ -1025,7 +1025,7 @@ namespace CydaTraAgent.MountPoints
                 _LogInfo(filename, info,
                                     "success: " + result);
 
-                return result ? DokanNet.DOKAN_SUCCESS : DokanNet.DOKAN_ERROR; ;
+                return result ? DokanNet.DOKAN_SUCCESS : DokanNet.DOKAN_ERROR;
             }
         }
 

@@ -95,8 +95,8 @@ namespace CydaTraAgent.Services
         /// </summary>
         bool _IsCydaTraRunning()
         {
-            System.Diagnostics.Process[] pname = System.Diagnostics.Process.GetProcessesByName("cydaTra");
-            return (pname.Length > 0);
+            System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcessesByName("cydaTra");
+            return (processes.Length > 0);
         }
 
         #endregion

@@ -1,6 +1,6 @@
 namespace System.Collections
 {
-    public static class IListExtenstion
+    public static class IListExtension
     {
         /// <summary>
         /// Each item is cast to T, so an item of another type throws InvalidCastException.
@@ -25,17 +25,17 @@ namespace System.Collections
         /// </summary>
         public static string Join<T>(this Collections.Generic.IList<T> source, string separator, Func<T, string> valueGetter = null)
         {
-            var stringArray = "";
+            var joined = "";
             int i = 0;
             if (source.Count > 0)
             {
                 for (; i < source.Count - 1; i++)
                 {
-                    stringArray += ((valueGetter != null) ? valueGetter(source[i]) : source[i].ToString()) + separator;
+                    joined += ((valueGetter != null) ? valueGetter(source[i]) : source[i].ToString()) + separator;
                 }
-                stringArray += (valueGetter != null) ? valueGetter(source[i]) : source[i].ToString();
+                joined += (valueGetter != null) ? valueGetter(source[i]) : source[i].ToString();
             }
-            return stringArray;
+            return joined;
         }
     }
 }
