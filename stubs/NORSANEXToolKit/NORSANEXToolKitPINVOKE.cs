@@ -1,4 +1,4 @@
-// Stand-in for the native device toolkit (the C++ library that the SWIG wrappers in 001_NORSANEX
+// Stand-in for the native device toolkit (the C++ library that the SWIG wrappers in NORSANEX
 // call through NORSANEXToolKitPINVOKE), which cannot be had here. It keeps the entry points the
 // wrappers call, with their names and signatures; a "native" object is a plain C# object held in
 // memory behind a GCHandle IntPtr. Answers come from what was stored in those objects. No iOS
